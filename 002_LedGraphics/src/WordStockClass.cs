@@ -255,8 +255,8 @@ namespace LedGraphics
             Bitmap bitmap1 = new Bitmap(w, h);
             Graphics gImg = Graphics.FromImage(bitmap1);
             // Every glyph, ASCII included, is drawn with WordFont in red, and only red pixels are
-            // turned into set dots.
-            gImg.DrawString(par.chr + "", WordFont, Brushes.Red, new PointF(Location.X, Location.Y));
+            // turned into set dots. The workers share WordFont, so they draw one at a time.
+            lock (WordFont) gImg.DrawString(par.chr + "", WordFont, Brushes.Red, new PointF(Location.X, Location.Y));
             gImg.Dispose();
             IList<Color> colorList = new List<Color>();
             colorList.Add(Color.Red);
