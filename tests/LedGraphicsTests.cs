@@ -7,8 +7,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class LedGraphicsTests
+    public class LedGraphicsTests : IDisposable
     {
+        // Each test's bitmaps are finalized before the next test draws (libgdiplus is not safe
+        // against finalizers running while it draws).
+        public void Dispose() { GC.Collect(); GC.WaitForPendingFinalizers(); }
+
         static Bitmap Filled(int w, int h, Color c)
         {
             Bitmap b = new Bitmap(w, h);

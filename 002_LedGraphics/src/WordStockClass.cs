@@ -252,18 +252,23 @@ namespace LedGraphics
             {
                 w = CharWidth; h = CharHeight;
             }
-            Bitmap bitmap1 = new Bitmap(w, h);
-            Graphics gImg = Graphics.FromImage(bitmap1);
-            // Every glyph, ASCII included, is drawn with WordFont in red, and only red pixels are
-            // turned into set dots. The workers share WordFont, so they draw one at a time.
-            lock (WordFont) gImg.DrawString(par.chr + "", WordFont, Brushes.Red, new PointF(Location.X, Location.Y));
-            gImg.Dispose();
-            IList<Color> colorList = new List<Color>();
-            colorList.Add(Color.Red);
-            // Only the red plane is kept; it is copied into the buffer the caller already holds in
-            // its list.
-            LedDraw.GetImageBytes(bitmap1, colorList)[0].CopyTo(par.bytes, 0); //转成点阵数据
-            bitmap1.Dispose();
+            // The workers share WordFont, and libgdiplus is not safe to call from several threads at
+            // once, so each glyph is drawn and packed under one lock.
+            lock (WordFont)
+            {
+                Bitmap bitmap1 = new Bitmap(w, h);
+                Graphics gImg = Graphics.FromImage(bitmap1);
+                // Every glyph, ASCII included, is drawn with WordFont in red, and only red pixels are
+                // turned into set dots.
+                gImg.DrawString(par.chr + "", WordFont, Brushes.Red, new PointF(Location.X, Location.Y));
+                gImg.Dispose();
+                IList<Color> colorList = new List<Color>();
+                colorList.Add(Color.Red);
+                // Only the red plane is kept; it is copied into the buffer the caller already holds in
+                // its list.
+                LedDraw.GetImageBytes(bitmap1, colorList)[0].CopyTo(par.bytes, 0); //转成点阵数据
+                bitmap1.Dispose();
+            }
             if (par.type == CharType.ASC)
             {
                 // Only ASCII jobs are counted here; GB2312 progress is counted per line by the
