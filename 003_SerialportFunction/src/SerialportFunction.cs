@@ -161,6 +161,7 @@ namespace SerialportFunction
             {
                 SerialData.SendList = ((SerialPortData)sd).SendList;
                 SerialData.WaitList = ((SerialPortData)sd).WaitList;
+                SerialData.ReceiveList = ((SerialPortData)sd).ReceiveList;
                 // Polls every 10 ms for about 11 s. Going resets the counter, so the wait only
                 // expires after about 11 s with no progress from the sender, or when an Interrupt
                 // flag appears.
@@ -186,6 +187,7 @@ namespace SerialportFunction
                 SendState.FrameSum = bytelist.Count;
                 SerialData.SendList = bytelist;
                 SerialData.WaitList = ((SerialPortData)sd).WaitList;
+                SerialData.ReceiveList = ((SerialPortData)sd).ReceiveList;
                 Thread SendDataThread = new Thread(new ThreadStart(SendBytesList));
                 SendDataThread.Start();
                 // Same idle timeout as SendData. Going stays set once a frame is written, so in
