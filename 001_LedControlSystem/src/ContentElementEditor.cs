@@ -240,7 +240,7 @@ namespace LedControlSystem
                 l = l/2;
                 t = t/2 ;
 		         // With Ctrl held, the move becomes a single unit step along the axis with the
-		         // larger offset. Equal offsets count as vertical.
+		         // larger offset. Equal offsets count as vertical; no offset gives no step.
 		         if ( IsPressCtrl())
 		        {
                     if(Math.Abs(l)>Math.Abs(t))
@@ -256,7 +256,7 @@ namespace LedControlSystem
                         l = 0;
                       if(t>0)
                           t=1;
-                      else
+                      else if(t<0)
                           t=-1;
                     }
 

@@ -6,11 +6,6 @@ using System.Drawing;
 
 namespace LedControlSystem
 {
-    /// <summary>
-    /// For an option row the value is the whole '^'-joined list, and paramIndex tells the editor
-    /// which row changed.
-    /// </summary>
-    public delegate void MovieBackgroundEvent(MovieBackgroundParamType pType, Control pControl, string pName, string pValue, int paramIndex);
     public partial class MovieBackgroundParam : UserControl
     {
         public event MovieBackgroundEvent UpdateParam;
