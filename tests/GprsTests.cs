@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LedControlSystem;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The GPRS admin tool against stubs/GprsServer, which tests/run.sh starts at App.config's
+    /// GprsServer address. Handlers are called by reflection; dialogs and message boxes, which block,
+    /// are answered by Modal.
+    /// </summary>
+    public class GprsTests
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Private).GetValue(o); }
+
+        static void Set(Form f, string box, string text) { Get<TextBox>(f, box).Text = text; }
+
+        // Calls a handler, with (null, EventArgs.Empty) when no arguments are given.
+        static void Call(object o, string method, params object[] args)
+        {
+            o.GetType().GetMethod(method, Private).Invoke(o, args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
+        }
+
+        static List<string> Column(DataGridView grid, int c)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[c].Value).ToList();
+        }
+
+        static DataGridViewRow Row(DataGridView grid, string name)
+        {
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == name);
+            grid.CurrentCell = row.Cells[0];
+            return row;
+        }
+
+        static string New(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+        // Runs act; meanwhile a timer hands each window that opens to the next step, run from the
+        // window's own message loop. Message boxes, and dialogs once the steps are used up, are
+        // closed with OK. Returns each message box's text and each dialog's name, in order.
+        static List<string> Modal(Action act, params Action<Form>[] steps)
+        {
+            List<string> shown = new List<string>();
+            HashSet<Form> done = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            int next = 0;
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && done.Add(x));
+                    if (f == null) return;
+                    FieldInfo text = f.GetType().GetField("msgbox_text", Private);
+                    shown.Add(text == null ? f.Name : (string)text.GetValue(f));
+                    Action<Form> step = text == null && next < steps.Length ? steps[next++] : x => x.DialogResult = DialogResult.OK;
+                    f.BeginInvoke(step, f);
+                };
+                timer.Start();
+                act();
+            }
+            return shown;
+        }
+
+        [Fact]
+        public void LoginFromFormMainThenAFailedLoginEndsIt()
+        {
+            using (formMain main = new formMain())
+                Assert.Equal(new[] { "formGPRSAdmin" }, Modal(() => Call(main, "gprsToolStripMenuItem_Click")));
+            Assert.True(GprsAdministrator.Entity_IsSupper);
+            Assert.NotNull(GprsAdministrator.API_GetAdminList());
+            Assert.False(GprsAdministrator.API_AdminLogin("sa", "wrong"));
+            Assert.Equal("用户名或密码错误", GprsAdministrator.Message);
+            Assert.False(GprsAdministrator.Entity_IsSupper);
+            Assert.Null(GprsAdministrator.API_GetAdminList());
+            Assert.Equal("请先登录", GprsAdministrator.Message);
+        }
+
+        [Fact]
+        public void AdministratorsAreListedCreatedEditedAndDeleted()
+        {
+            Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
+            string name = New("admin");
+            using (formGPRSAdmin form = new formGPRSAdmin())
+            {
+                form.Show();
+                DataGridView grid = Get<DataGridView>(form, "dataGridView_Admin");
+                Call(form, "refreshListToolStripMenuItem_Click");
+                Assert.Equal("sa", grid.Rows[0].Cells[1].Value);
+                Assert.Same(Get<TabPage>(form, "tab_Admin"), Get<TabControl>(form, "tab_Device").SelectedTab);
+                Assert.Equal(new[] { "formGPRS_NewAdmin", "名称不能为空" }, Modal(() => Call(form, "newAdminToolStripMenuItem_Click"), f =>
+                {
+                    Call(f, "button_OK_Click");
+                    Set(f, "textBox_Name", name);
+                    Set(f, "textBox_Password", "pw");
+                    Call(f, "button_OK_Click");
+                }));
+                Row(grid, name);
+                string filled = null;
+                Modal(() => Call(form, "editAdminToolStripMenuItem_Click"), f =>
+                {
+                    filled = Get<TextBox>(f, "textBox_Name").Text;
+                    Set(f, "textBox_Phone", "13800000000");
+                    Call(f, "button_OK_Click");
+                });
+                Assert.Equal(name, filled);
+                Assert.Equal("13800000000", Row(grid, name).Cells[2].Value);
+                Assert.Equal(new[] { "您确实要删除管理员" + name + "吗?此操作不可恢复!", "删除成功" }, Modal(() => Call(form, "deleteToolStripMenuItem_Click")));
+                Assert.DoesNotContain(name, Column(grid, 1));
+                Assert.DoesNotContain(name, GprsAdministrator.API_GetAdminList().Select(a => (string)a["username"]));
+                Row(grid, "sa");
+                Assert.Equal("删除失败:不能删除超级管理员", Modal(() => Call(form, "deleteToolStripMenuItem_Click"))[1]);
+                Assert.Equal("sa", grid.Rows[0].Cells[1].Value);
+            }
+        }
+
+        [Fact]
+        public void UsersAreCreatedListedAndOpenTheirDeviceLists()
+        {
+            Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
+            using (formGPRSAdmin form = new formGPRSAdmin())
+            {
+                form.Show();
+                List<string> shown = Modal(() => Call(form, "createUserToolStripMenuItem_Click"));
+                string user = GprsAdministrator.lastUsername, code = New("D");
+                Assert.Equal("ID:" + GprsAdministrator.lastuserid + ",UserName:" + user + ",Password:" + GprsAdministrator.lastPassword, shown.Single());
+                Assert.True(GprsAdministrator.API_ImportDevice(code, GprsAdministrator.lastuserid, "ZH-G0"));
+                Assert.True(GprsAdministrator.API_AdminBindDeviceToUser(GprsAdministrator.lastuserid, GprsAdministrator.laseDeviceID));
+                Call(form, "refreshUserListToolStripMenuItem_Click");
+                Row(Get<DataGridView>(form, "dataGridView_User"), user);
+                List<string> codes = null, typed = null;
+                Modal(() => Call(form, "dataGridView_User_DoubleClick"), f => { codes = Column(Get<DataGridView>(f, "dataGridView_Device"), 1); f.Close(); });
+                Assert.Equal(new[] { code }, codes);
+                Modal(() => Call(form, "adminUserToolStripMenuItem_Click"), f =>
+                {
+                    Set(f, "textBox_User", user);
+                    Call(f, "button_Query_Click");
+                    typed = Column(Get<DataGridView>(f, "dataGridView_Device"), 1);
+                    f.Close();
+                });
+                Assert.Equal(new[] { code }, typed);
+            }
+        }
+
+        [Fact]
+        public void DeviceShippingRunsStepByStep()
+        {
+            Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
+            string code = New("D");
+            using (formGPRSAdmin form = new formGPRSAdmin())
+            {
+                form.Show();
+                Call(form, "button2_NewUser_Click");
+                string user = Get<TextBox>(form, "textBox_NewUserName").Text, id = Get<TextBox>(form, "textBox_UserID").Text;
+                Assert.Equal(GprsAdministrator.lastUsername, user);
+                Assert.False(Get<Button>(form, "button2_NewUser").Enabled);
+                Set(form, "textBox_DeviceCode", code);
+                Call(form, "textBox_DeviceID_KeyDown", null, new KeyEventArgs(Keys.Enter));
+                Assert.True(Get<Button>(form, "button_ImportDevice").Enabled);
+                Get<ComboBox>(form, "comboBox_DeviceModel").SelectedIndex = 1;
+                Call(form, "button_ImportDevice_Click");
+                string device = Get<TextBox>(form, "textBox_DeviceID").Text;
+                Assert.Equal(GprsAdministrator.laseDeviceID, device);
+                Assert.True(Get<Button>(form, "button_BindDevice").Enabled);
+                Call(form, "button_BindDevice_Click");
+                Assert.True(Get<Button>(form, "button4_Print").Enabled);
+                Assert.Contains(device + "," + code + "," + id + "," + user + "," + GprsAdministrator.lastPassword + ",", Get<RichTextBox>(form, "richTextBox1").Text);
+                Assert.Equal("ZH-G1", (string)GprsAdministrator.API_GetUserDeviceList(user).Single()["model"]);
+                Call(form, "button4_Print_Click");
+                Assert.All(new[] { "textBox_DeviceCode", "textBox_DeviceID", "textBox_NewUserName", "textBox_NewUserPassword", "textBox_UserID" }, b => Assert.Equal("", Get<TextBox>(form, b).Text));
+                Assert.True(Get<Button>(form, "button2_NewUser").Enabled);
+                Set(form, "textBox_DeviceCode", code);
+                Assert.Equal(new[] { "设备号已导入: " + code }, Modal(() => Call(form, "button_ImportDevice_Click")));
+            }
+        }
+
+        [Fact]
+        public void OwnPasswordIsChangedAndTheNewOneLogsIn()
+        {
+            string name = New("pw");
+            Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
+            Assert.True(GprsAdministrator.API_CreateAdmin(name, "old", "", "", ""));
+            Assert.True(GprsAdministrator.API_AdminLogin(name, "old"));
+            Assert.False(GprsAdministrator.Entity_IsSupper);
+            Assert.Equal(new[] { "formGPRS_ChangePassword", "两次输入的新密码不一致", "原密码错误", "密码修改成功" },
+                Modal(() => Call(new formGPRSAdmin(), "changeMyOwnPasswordToolStripMenuItem_Click_1"), f =>
+                {
+                    Set(f, "textBox_Old", "old");
+                    Set(f, "textBox_New", "new");
+                    Set(f, "textBox_New2", "neu");
+                    Call(f, "button_OK_Click");
+                    Set(f, "textBox_New2", "new");
+                    Set(f, "textBox_Old", "bad");
+                    Call(f, "button_OK_Click");
+                    Set(f, "textBox_Old", "old");
+                    Call(f, "button_OK_Click");
+                }));
+            Assert.False(GprsAdministrator.API_AdminLogin(name, "old"));
+            Assert.True(GprsAdministrator.API_AdminLogin(name, "new"));
+        }
+
+        [Fact]
+        public void UnbindWithTheFixedIdsIsAnswered()
+        {
+            Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
+            GprsAdministrator.Message = "";
+            Call(new formGPRSAdmin(), "unbindToolStripMenuItem_Click");
+            // The server's answer for these fixed ids depends on the users and devices made before.
+            Assert.Contains(GprsAdministrator.Message, new[] { "用户不存在", "设备不存在", "设备没有绑定到该用户" });
+        }
+    }
+}
