@@ -65,12 +65,14 @@ namespace LedControlSystem
             listBox_WifiList.Items.Clear();
 
             NativeWifi.WlanClient wlan = new NativeWifi.WlanClient();
+            WlanV3.WlanOpenHandle(2, IntPtr.Zero, out negotiatedVersion, out clientHandle); // 2: the Vista-and-later WLAN API
             NativeWifi.Wlan.WlanAvailableNetwork[] networks;
             string ssidName;
             foreach (NativeWifi.WlanClient.WlanInterface wlanIface in wlan.Interfaces)
             {
                 //Keep the wlan client interface
                 wlanIfacecc = wlanIface;
+                InterfaceGuid = wlanIface.InterfaceGuid;
                 // Flags 0 leaves out ad hoc profile entries and manually added hidden-network
                 // profiles. A network that has a profile can appear more than once, so the list
                 // may hold duplicate SSIDs.
