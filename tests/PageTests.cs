@@ -19,8 +19,8 @@ namespace Tests
     /// </summary>
     public class PageTests : IDisposable
     {
-        // This test's GDI+ objects are finalized before the next test: when their finalizers ran
-        // while LedGraphicsTests drew, libgdiplus crashed (heap corruption) in about half the runs.
+        // Each test's GDI+ objects are finalized before the next test draws (libgdiplus is not safe
+        // against finalizers running while it draws).
         public void Dispose() { GC.Collect(); GC.WaitForPendingFinalizers(); }
 
         const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
