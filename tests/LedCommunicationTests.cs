@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -118,6 +119,45 @@ namespace Tests
             Assert.Equal("001122334466", ((LedPanel)Field(main, "panel")).MacOld);
             Assert.Equal("001122334466", Found().MacOld);
             Menu(main, "changeMac", Send("textBox_MAC_New", "00-11-22-33-44-55"));
+        }
+
+        [Fact]
+        public void IPDialogRefusesTheAddressItHasAndTextThatIsNoAddress()
+        {
+            formMain main = new formMain();
+            Assert.Equal(new[] { formMain.ML.GetStr("Net_NewIPisOldIP") }, Menu(main, "changeIP", Send("textBox_IP_New", "127.0.0.2")));
+            Color color = Color.Empty;
+            Menu(main, "changeIP", f => { TextBox b = (TextBox)Field(f, "textBox_IP_New"); b.Text = "127.0.0.x"; color = b.ForeColor; });
+            Assert.Equal(Color.Red, color);
+            Assert.Equal(IPAddress.Parse("127.0.0.2"), ((LedPanel)Field(main, "panel")).IPNew);
+        }
+
+        [Fact]
+        public void MacDialogRefusesTheMacItHasAndTextThatIsNoMacAndReportsNoReply()
+        {
+            formMain main = new formMain();
+            LedPanel p = (LedPanel)Field(main, "panel");
+            // A MAC that the card does not answer to
+            p.MacOld = p.MacNew = "00AABBCCDDEE";
+            Assert.Equal(new[] { formMain.ML.GetStr("Net_NewMacisNewMac") }, Menu(main, "changeMac", Send("textBox_MAC_New", "00-AA-BB-CC-DD-EE")));
+            Color color = Color.Empty;
+            Menu(main, "changeMac", f => { TextBox b = (TextBox)Field(f, "textBox_MAC_New"); b.Focus(); b.Text = "00-AA-BB"; color = b.ForeColor; });
+            Assert.Equal(Color.Red, color);
+            Assert.Equal(new[] { formMain.ML.GetStr("Net_MacChangeFailed") }, Menu(main, "changeMac", Send("textBox_MAC_New", "00-AA-BB-CC-DD-FF")));
+            Assert.Equal("00AABBCCDDEE", p.MacOld);
+        }
+
+        [Fact]
+        public void DialogsTakeTheirTextsFromTheLanguageFileUnderTheirFormID()
+        {
+            formChangeMac mac = new formChangeMac(new LedPanel());
+            Assert.Equal("修改MAC地址", mac.Text);
+            Assert.Equal("新MAC地址", ((Control)Field(mac, "label7")).Text);
+            // formFindDeviceUDP's form ID, formFindDevice, is not its name.
+            formFindDeviceUDP find = new formFindDeviceUDP();
+            Assert.StartsWith("正在寻找", ((Control)Field(find, "label1")).Text);
+            Assert.Equal("选择", ((DataGridView)Field(find, "dataGridView1")).Columns[0].HeaderText);
+            Assert.Equal("NoSuchKey", formMain.ML.GetStr("NoSuchKey"));
         }
 
         [Fact]
