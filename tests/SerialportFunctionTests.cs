@@ -124,6 +124,19 @@ namespace Tests
         }
 
         [Fact]
+        public void SendDataAsAThreadsBodySendsToTheCardAndSucceeds()
+        {
+            SerialportFun fun = Fun(Card, 0);
+            List<byte[]> got = new List<byte[]>();
+            Thread t = new Thread(fun.SendData);
+            t.Start(new SerialPortData { SendList = new List<byte[]> { Frame(1, 0xAA), Frame(3, 1, 2, 3) },
+                WaitList = new List<int> { 50, 50 }, ReceiveList = got });
+            Assert.True(t.Join(5000));
+            Assert.Equal(Sent | PortStateType.Succeed, fun.SendState.State);
+            Assert.Equal(new[] { Frame(1, Ok), Frame(3, Ok) }, got);
+        }
+
+        [Fact]
         public void SendDataThreadWithNoCardEndsInTimeout()
         {
             SerialportFun fun = Fun(Mute, 0);

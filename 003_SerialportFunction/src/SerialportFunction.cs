@@ -159,9 +159,11 @@ namespace SerialportFunction
                 SendState.State |= PortStateType.End;
             else
             {
+                SendState.FrameSum = ((SerialPortData)sd).SendList.Count;
                 SerialData.SendList = ((SerialPortData)sd).SendList;
                 SerialData.WaitList = ((SerialPortData)sd).WaitList;
                 SerialData.ReceiveList = ((SerialPortData)sd).ReceiveList;
+                new Thread(new ThreadStart(SendBytesList)).Start();
                 // Polls every 10 ms for about 11 s. Going resets the counter, so the wait only
                 // expires after about 11 s with no progress from the sender, or when an Interrupt
                 // flag appears.
