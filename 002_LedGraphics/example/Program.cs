@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using LedGraphics;
 
 namespace LedGraphicsExample
@@ -27,7 +28,7 @@ namespace LedGraphicsExample
             g.Dispose();
 
             LedDraw.Ripple(picture).SaveFile("ripple.gif");
-            Console.WriteLine("ripple.gif: 10x4, 13 frames");
+            Console.WriteLine("ripple.gif: " + new FileInfo("ripple.gif").Length + " bytes");
 
             IList<byte[]> planes = LedDraw.GetImageBytes(picture, new List<Color> { Color.Red, Color.Green });
             Console.WriteLine("red:   " + BitConverter.ToString(planes[0]));
