@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using LedControlSystem;
 using Xunit;
+using static Tests.Reflect;
 
 namespace Tests
 {
@@ -15,17 +16,7 @@ namespace Tests
     /// </summary>
     public class GprsTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Private).GetValue(o); }
-
-        static void Set(Form f, string box, string text) { Get<TextBox>(f, box).Text = text; }
-
-        // Calls a handler, with (null, EventArgs.Empty) when no arguments are given.
-        static void Call(object o, string method, params object[] args)
-        {
-            o.GetType().GetMethod(method, Private).Invoke(o, args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
-        }
+        static void Enter(Form f, string box, string text) { Get<TextBox>(f, box).Text = text; }
 
         static List<string> Column(DataGridView grid, int c)
         {
@@ -55,7 +46,7 @@ namespace Tests
                 {
                     Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && done.Add(x));
                     if (f == null) return;
-                    FieldInfo text = f.GetType().GetField("msgbox_text", Private);
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     shown.Add(text == null ? f.Name : (string)text.GetValue(f));
                     Action<Form> step = text == null && next < steps.Length ? steps[next++] : x => x.DialogResult = DialogResult.OK;
                     f.BeginInvoke(step, f);
@@ -70,7 +61,7 @@ namespace Tests
         public void LoginFromFormMainThenAFailedLoginEndsIt()
         {
             using (formMain main = new formMain())
-                Assert.Equal(new[] { "formGPRSAdmin" }, Modal(() => Call(main, "gprsToolStripMenuItem_Click")));
+                Assert.Equal(new[] { "formGPRSAdmin" }, Modal(() => Click(main, "gprsToolStripMenuItem_Click")));
             Assert.True(GprsAdministrator.Entity_IsSupper);
             Assert.NotNull(GprsAdministrator.API_GetAdminList());
             Assert.False(GprsAdministrator.API_AdminLogin("sa", "wrong"));
@@ -89,31 +80,31 @@ namespace Tests
             {
                 form.Show();
                 DataGridView grid = Get<DataGridView>(form, "dataGridView_Admin");
-                Call(form, "refreshListToolStripMenuItem_Click");
+                Click(form, "refreshListToolStripMenuItem_Click");
                 Assert.Equal("sa", grid.Rows[0].Cells[1].Value);
                 Assert.Same(Get<TabPage>(form, "tab_Admin"), Get<TabControl>(form, "tab_Device").SelectedTab);
-                Assert.Equal(new[] { "formGPRS_NewAdmin", "名称不能为空" }, Modal(() => Call(form, "newAdminToolStripMenuItem_Click"), f =>
+                Assert.Equal(new[] { "formGPRS_NewAdmin", "名称不能为空" }, Modal(() => Click(form, "newAdminToolStripMenuItem_Click"), f =>
                 {
-                    Call(f, "button_OK_Click");
-                    Set(f, "textBox_Name", name);
-                    Set(f, "textBox_Password", "pw");
-                    Call(f, "button_OK_Click");
+                    Click(f, "button_OK_Click");
+                    Enter(f, "textBox_Name", name);
+                    Enter(f, "textBox_Password", "pw");
+                    Click(f, "button_OK_Click");
                 }));
                 Row(grid, name);
                 string filled = null;
-                Modal(() => Call(form, "editAdminToolStripMenuItem_Click"), f =>
+                Modal(() => Click(form, "editAdminToolStripMenuItem_Click"), f =>
                 {
                     filled = Get<TextBox>(f, "textBox_Name").Text;
-                    Set(f, "textBox_Phone", "13800000000");
-                    Call(f, "button_OK_Click");
+                    Enter(f, "textBox_Phone", "13800000000");
+                    Click(f, "button_OK_Click");
                 });
                 Assert.Equal(name, filled);
                 Assert.Equal("13800000000", Row(grid, name).Cells[2].Value);
-                Assert.Equal(new[] { "您确实要删除管理员" + name + "吗?此操作不可恢复!", "删除成功" }, Modal(() => Call(form, "deleteToolStripMenuItem_Click")));
+                Assert.Equal(new[] { "您确实要删除管理员" + name + "吗?此操作不可恢复!", "删除成功" }, Modal(() => Click(form, "deleteToolStripMenuItem_Click")));
                 Assert.DoesNotContain(name, Column(grid, 1));
                 Assert.DoesNotContain(name, GprsAdministrator.API_GetAdminList().Select(a => (string)a["username"]));
                 Row(grid, "sa");
-                Assert.Equal("删除失败:不能删除超级管理员", Modal(() => Call(form, "deleteToolStripMenuItem_Click"))[1]);
+                Assert.Equal("删除失败:不能删除超级管理员", Modal(() => Click(form, "deleteToolStripMenuItem_Click"))[1]);
                 Assert.Equal("sa", grid.Rows[0].Cells[1].Value);
             }
         }
@@ -125,20 +116,20 @@ namespace Tests
             using (formGPRSAdmin form = new formGPRSAdmin())
             {
                 form.Show();
-                List<string> shown = Modal(() => Call(form, "createUserToolStripMenuItem_Click"));
+                List<string> shown = Modal(() => Click(form, "createUserToolStripMenuItem_Click"));
                 string user = GprsAdministrator.lastUsername, code = New("D");
                 Assert.Equal("ID:" + GprsAdministrator.lastuserid + ",UserName:" + user + ",Password:" + GprsAdministrator.lastPassword, shown.Single());
                 Assert.True(GprsAdministrator.API_ImportDevice(code, GprsAdministrator.lastuserid, "ZH-G0"));
                 Assert.True(GprsAdministrator.API_AdminBindDeviceToUser(GprsAdministrator.lastuserid, GprsAdministrator.laseDeviceID));
-                Call(form, "refreshUserListToolStripMenuItem_Click");
+                Click(form, "refreshUserListToolStripMenuItem_Click");
                 Row(Get<DataGridView>(form, "dataGridView_User"), user);
                 List<string> codes = null, typed = null;
-                Modal(() => Call(form, "dataGridView_User_DoubleClick"), f => { codes = Column(Get<DataGridView>(f, "dataGridView_Device"), 1); f.Close(); });
+                Modal(() => Click(form, "dataGridView_User_DoubleClick"), f => { codes = Column(Get<DataGridView>(f, "dataGridView_Device"), 1); f.Close(); });
                 Assert.Equal(new[] { code }, codes);
-                Modal(() => Call(form, "adminUserToolStripMenuItem_Click"), f =>
+                Modal(() => Click(form, "adminUserToolStripMenuItem_Click"), f =>
                 {
-                    Set(f, "textBox_User", user);
-                    Call(f, "button_Query_Click");
+                    Enter(f, "textBox_User", user);
+                    Click(f, "button_Query_Click");
                     typed = Column(Get<DataGridView>(f, "dataGridView_Device"), 1);
                     f.Close();
                 });
@@ -154,27 +145,27 @@ namespace Tests
             using (formGPRSAdmin form = new formGPRSAdmin())
             {
                 form.Show();
-                Call(form, "button2_NewUser_Click");
+                Click(form, "button2_NewUser_Click");
                 string user = Get<TextBox>(form, "textBox_NewUserName").Text, id = Get<TextBox>(form, "textBox_UserID").Text;
                 Assert.Equal(GprsAdministrator.lastUsername, user);
                 Assert.False(Get<Button>(form, "button2_NewUser").Enabled);
-                Set(form, "textBox_DeviceCode", code);
+                Enter(form, "textBox_DeviceCode", code);
                 Call(form, "textBox_DeviceID_KeyDown", null, new KeyEventArgs(Keys.Enter));
                 Assert.True(Get<Button>(form, "button_ImportDevice").Enabled);
                 Get<ComboBox>(form, "comboBox_DeviceModel").SelectedIndex = 1;
-                Call(form, "button_ImportDevice_Click");
+                Click(form, "button_ImportDevice_Click");
                 string device = Get<TextBox>(form, "textBox_DeviceID").Text;
                 Assert.Equal(GprsAdministrator.laseDeviceID, device);
                 Assert.True(Get<Button>(form, "button_BindDevice").Enabled);
-                Call(form, "button_BindDevice_Click");
+                Click(form, "button_BindDevice_Click");
                 Assert.True(Get<Button>(form, "button4_Print").Enabled);
                 Assert.Contains(device + "," + code + "," + id + "," + user + "," + GprsAdministrator.lastPassword + ",", Get<RichTextBox>(form, "richTextBox1").Text);
                 Assert.Equal("ZH-G1", (string)GprsAdministrator.API_GetUserDeviceList(user).Single()["model"]);
-                Call(form, "button4_Print_Click");
+                Click(form, "button4_Print_Click");
                 Assert.All(new[] { "textBox_DeviceCode", "textBox_DeviceID", "textBox_NewUserName", "textBox_NewUserPassword", "textBox_UserID" }, b => Assert.Equal("", Get<TextBox>(form, b).Text));
                 Assert.True(Get<Button>(form, "button2_NewUser").Enabled);
-                Set(form, "textBox_DeviceCode", code);
-                Assert.Equal(new[] { "设备号已导入: " + code }, Modal(() => Call(form, "button_ImportDevice_Click")));
+                Enter(form, "textBox_DeviceCode", code);
+                Assert.Equal(new[] { "设备号已导入: " + code }, Modal(() => Click(form, "button_ImportDevice_Click")));
             }
         }
 
@@ -187,17 +178,17 @@ namespace Tests
             Assert.True(GprsAdministrator.API_AdminLogin(name, "old"));
             Assert.False(GprsAdministrator.Entity_IsSupper);
             Assert.Equal(new[] { "formGPRS_ChangePassword", "两次输入的新密码不一致", "原密码错误", "密码修改成功" },
-                Modal(() => Call(new formGPRSAdmin(), "changeMyOwnPasswordToolStripMenuItem_Click_1"), f =>
+                Modal(() => Click(new formGPRSAdmin(), "changeMyOwnPasswordToolStripMenuItem_Click_1"), f =>
                 {
-                    Set(f, "textBox_Old", "old");
-                    Set(f, "textBox_New", "new");
-                    Set(f, "textBox_New2", "neu");
-                    Call(f, "button_OK_Click");
-                    Set(f, "textBox_New2", "new");
-                    Set(f, "textBox_Old", "bad");
-                    Call(f, "button_OK_Click");
-                    Set(f, "textBox_Old", "old");
-                    Call(f, "button_OK_Click");
+                    Enter(f, "textBox_Old", "old");
+                    Enter(f, "textBox_New", "new");
+                    Enter(f, "textBox_New2", "neu");
+                    Click(f, "button_OK_Click");
+                    Enter(f, "textBox_New2", "new");
+                    Enter(f, "textBox_Old", "bad");
+                    Click(f, "button_OK_Click");
+                    Enter(f, "textBox_Old", "old");
+                    Click(f, "button_OK_Click");
                 }));
             Assert.False(GprsAdministrator.API_AdminLogin(name, "old"));
             Assert.True(GprsAdministrator.API_AdminLogin(name, "new"));
@@ -208,7 +199,7 @@ namespace Tests
         {
             Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
             GprsAdministrator.Message = "";
-            Call(new formGPRSAdmin(), "unbindToolStripMenuItem_Click");
+            Click(new formGPRSAdmin(), "unbindToolStripMenuItem_Click");
             // The server's answer for these fixed ids depends on the users and devices made before.
             Assert.Contains(GprsAdministrator.Message, new[] { "用户不存在", "设备不存在", "设备没有绑定到该用户" });
         }

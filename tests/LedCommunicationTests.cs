@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Windows.Forms;
 using LedCommunication;
 using LedControl;
 using LedControlSystem;
 using Xunit;
+using static Tests.Reflect;
 
 namespace Tests
 {
@@ -18,18 +18,6 @@ namespace Tests
     /// </summary>
     public class LedCommunicationTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, Private).GetValue(o);
-        }
-
-        static void Call(object o, string name, params object[] args)
-        {
-            o.GetType().GetMethod(name, Private).Invoke(o, args);
-        }
-
         static Form[] Open()
         {
             return Application.OpenForms.Cast<Form>().ToArray();
@@ -47,7 +35,7 @@ namespace Tests
             {
                 foreach (Form box in Open().Where(f => f.GetType().Name == "MessageBoxForm"))
                 {
-                    shown.Add((string)box.GetType().GetField("msgbox_text", Private).GetValue(box));
+                    shown.Add(Get<string>(box, "msgbox_text"));
                     box.Close();
                 }
             };
@@ -64,7 +52,7 @@ namespace Tests
             };
             boxes.Start();
             dialogs.Start();
-            Call(main, item + "ToolStripMenuItem_Click", null, EventArgs.Empty);
+            Click(main, item + "ToolStripMenuItem_Click");
             boxes.Stop();
             dialogs.Stop();
             return shown;
@@ -75,10 +63,10 @@ namespace Tests
         {
             return f =>
             {
-                TextBox b = (TextBox)Field(f, box);
+                TextBox b = Get<TextBox>(f, box);
                 b.Focus();
                 b.Text = text;
-                Call(f, "button_Add_Send_Click", null, EventArgs.Empty);
+                Click(f, "button_Add_Send_Click");
             };
         }
 
@@ -86,7 +74,7 @@ namespace Tests
         {
             formMain main = new formMain();
             Menu(main, "findDevice");
-            return (LedPanel)Field(main, "panel");
+            return Get<LedPanel>(main, "panel");
         }
 
         [Fact]
@@ -104,7 +92,7 @@ namespace Tests
             formMain main = new formMain();
             Menu(main, "findDevice");
             Assert.Equal(new[] { formMain.ML.GetStr("Net_IPChangeSuccessful") }, Menu(main, "changeIP", Send("textBox_IP_New", "127.0.0.3")));
-            Assert.Equal(IPAddress.Parse("127.0.0.3"), ((LedPanel)Field(main, "panel")).IPOld);
+            Assert.Equal(IPAddress.Parse("127.0.0.3"), Get<LedPanel>(main, "panel").IPOld);
             Assert.Equal(IPAddress.Parse("127.0.0.3"), Found().IPOld);
             // Back to the stand-in's first IP for the other tests
             Menu(main, "changeIP", Send("textBox_IP_New", "127.0.0.2"));
@@ -116,7 +104,7 @@ namespace Tests
             formMain main = new formMain();
             Menu(main, "findDevice");
             Assert.Equal(new[] { formMain.ML.GetStr("Net_MacChangeSuccessfuly") }, Menu(main, "changeMac", Send("textBox_MAC_New", "00-11-22-33-44-66")));
-            Assert.Equal("001122334466", ((LedPanel)Field(main, "panel")).MacOld);
+            Assert.Equal("001122334466", Get<LedPanel>(main, "panel").MacOld);
             Assert.Equal("001122334466", Found().MacOld);
             Menu(main, "changeMac", Send("textBox_MAC_New", "00-11-22-33-44-55"));
         }
@@ -127,21 +115,21 @@ namespace Tests
             formMain main = new formMain();
             Assert.Equal(new[] { formMain.ML.GetStr("Net_NewIPisOldIP") }, Menu(main, "changeIP", Send("textBox_IP_New", "127.0.0.2")));
             Color color = Color.Empty;
-            Menu(main, "changeIP", f => { TextBox b = (TextBox)Field(f, "textBox_IP_New"); b.Text = "127.0.0.x"; color = b.ForeColor; });
+            Menu(main, "changeIP", f => { TextBox b = Get<TextBox>(f, "textBox_IP_New"); b.Text = "127.0.0.x"; color = b.ForeColor; });
             Assert.Equal(Color.Red, color);
-            Assert.Equal(IPAddress.Parse("127.0.0.2"), ((LedPanel)Field(main, "panel")).IPNew);
+            Assert.Equal(IPAddress.Parse("127.0.0.2"), Get<LedPanel>(main, "panel").IPNew);
         }
 
         [Fact]
         public void MacDialogRefusesTheMacItHasAndTextThatIsNoMacAndReportsNoReply()
         {
             formMain main = new formMain();
-            LedPanel p = (LedPanel)Field(main, "panel");
+            LedPanel p = Get<LedPanel>(main, "panel");
             // A MAC that the card does not answer to
             p.MacOld = p.MacNew = "00AABBCCDDEE";
             Assert.Equal(new[] { formMain.ML.GetStr("Net_NewMacisNewMac") }, Menu(main, "changeMac", Send("textBox_MAC_New", "00-AA-BB-CC-DD-EE")));
             Color color = Color.Empty;
-            Menu(main, "changeMac", f => { TextBox b = (TextBox)Field(f, "textBox_MAC_New"); b.Focus(); b.Text = "00-AA-BB"; color = b.ForeColor; });
+            Menu(main, "changeMac", f => { TextBox b = Get<TextBox>(f, "textBox_MAC_New"); b.Focus(); b.Text = "00-AA-BB"; color = b.ForeColor; });
             Assert.Equal(Color.Red, color);
             Assert.Equal(new[] { formMain.ML.GetStr("Net_MacChangeFailed") }, Menu(main, "changeMac", Send("textBox_MAC_New", "00-AA-BB-CC-DD-FF")));
             Assert.Equal("00AABBCCDDEE", p.MacOld);
@@ -152,11 +140,11 @@ namespace Tests
         {
             formChangeMac mac = new formChangeMac(new LedPanel());
             Assert.Equal("修改MAC地址", mac.Text);
-            Assert.Equal("新MAC地址", ((Control)Field(mac, "label7")).Text);
+            Assert.Equal("新MAC地址", Get<Control>(mac, "label7").Text);
             // formFindDeviceUDP's form ID, formFindDevice, is not its name.
             formFindDeviceUDP find = new formFindDeviceUDP();
-            Assert.StartsWith("正在寻找", ((Control)Field(find, "label1")).Text);
-            Assert.Equal("选择", ((DataGridView)Field(find, "dataGridView1")).Columns[0].HeaderText);
+            Assert.StartsWith("正在寻找", Get<Control>(find, "label1").Text);
+            Assert.Equal("选择", Get<DataGridView>(find, "dataGridView1").Columns[0].HeaderText);
             Assert.Equal("NoSuchKey", formMain.ML.GetStr("NoSuchKey"));
         }
 
@@ -221,7 +209,7 @@ namespace Tests
             };
             foreach (LedPanel p in panels)
                 Call(form, "AddToLPList", p);
-            Assert.Equal(new[] { panels[0], panels[2] }, (IList<LedPanel>)Field(form, "lpList"));
+            Assert.Equal(new[] { panels[0], panels[2] }, Get<IList<LedPanel>>(form, "lpList"));
         }
     }
 }

@@ -4,12 +4,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using LedControl;
 using LedControlSystem;
 using Xunit;
+using static Tests.Reflect;
 
 namespace Tests
 {
@@ -22,12 +22,6 @@ namespace Tests
         // Each test's GDI+ objects are finalized before the next test draws (libgdiplus is not safe
         // against finalizers running while it draws).
         public void Dispose() { GC.Collect(); GC.WaitForPendingFinalizers(); }
-
-        const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
-        static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
-        static void Set(object o, string field, object value) { o.GetType().GetField(field, Any).SetValue(o, value); }
-        static void Call(object o, string method, params object[] args) { o.GetType().GetMethod(method, Any).Invoke(o, args); }
-        static void Click(object o, string handler) { Call(o, handler, null, EventArgs.Empty); }
 
         readonly List<LedContentEventType> raised = new List<LedContentEventType>();
         string Raised { get { return string.Join(",", raised); } }

@@ -1,32 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using LedControlSystem;
 using NativeWifi;
 using Xunit;
+using static Tests.Reflect;
 
 namespace Tests
 {
     /// <summary>formConnectToWIFIV3 through its own handlers on stubs/NativeWifi (NATIVEWIFI_SSIDS).</summary>
     public class WifiTests
     {
-        const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static T Get<T>(object o, string field, Type t = null) =>
-            (T)(t ?? o.GetType()).GetField(field, Own | BindingFlags.Static).GetValue(o);
-
-        static void Call(formConnectToWIFIV3 f, string handler) =>
-            typeof(formConnectToWIFIV3).GetMethod(handler, Own).Invoke(f, new object[] { f, EventArgs.Empty });
-
         // A form loaded with the stand-in seeing ssids.
         static formConnectToWIFIV3 Loaded(string ssids)
         {
             Environment.SetEnvironmentVariable("NATIVEWIFI_SSIDS", ssids);
             formConnectToWIFIV3 f = new formConnectToWIFIV3();
-            Call(f, "formConnectToWIFIV3_Load");
+            Click(f, "formConnectToWIFIV3_Load");
             return f;
         }
 
@@ -39,10 +31,10 @@ namespace Tests
                 RichTextBox log = Get<RichTextBox>(f, "richTextBox1");
                 Assert.Equal(new[] { "ZH-W01", "ZH-W02" }, list.Items.Cast<string>());
                 list.SelectedIndex = 1;
-                Call(f, "button_StartConnect_Click");
+                Click(f, "button_StartConnect_Click");
                 Assert.Contains("Connected to <ZH-W02>.", log.Text);
                 list.SelectedIndex = -1;
-                Call(f, "button_StartConnect_Click");
+                Click(f, "button_StartConnect_Click");
                 Assert.Contains("Connected to <ZH-W01>.", log.Text);
                 Assert.Equal(0, list.SelectedIndex);
             }
@@ -63,7 +55,7 @@ namespace Tests
                 RichTextBox log = Get<RichTextBox>(f, "richTextBox1");
                 string before = log.Text;
                 Assert.Empty(Get<ListBox>(f, "listBox_WifiList").Items);
-                Call(f, "button_StartConnect_Click");
+                Click(f, "button_StartConnect_Click");
                 Assert.Equal(before, log.Text);
             }
         }
