@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading;
@@ -37,9 +38,9 @@ namespace Tests
 
         static readonly byte[] Ok = { 0x4F, 0x4B };
 
-        static SerialportFun Fun(string port, int errorMax)
+        static SerialportFun Fun(string port, int errorMax, PortVerifyType verify = PortVerifyType.Mode1_01)
         {
-            SerialportFun fun = new SerialportFun(port, 38400, Parity.None, PortVerifyType.Mode1_01);
+            SerialportFun fun = new SerialportFun(port, 38400, Parity.None, verify);
             fun.SendState.FrameErrorMax = errorMax;
             return fun;
         }
@@ -94,9 +95,14 @@ namespace Tests
                 new CommPortInfo { Type = CommPortType.COM, Port = new SerialPort(port, 38400) },
                 (r, w) => r.Length > 4 && r.Length == (r[3] | r[4] << 8) + 7 && r[1] == w[1]);
             d.OverTime = overTime;
+            Run(d);
+            return d;
+        }
+
+        static void Run(CommDataInfo d)
+        {
             new CommFun(d).Run();
             for (int i = 0; i < 500 && (d.CommState & CommDataState.End) == 0; i++) Thread.Sleep(10);
-            return d;
         }
 
         [Fact]
@@ -146,6 +152,20 @@ namespace Tests
         }
 
         [Fact]
+        public void APortThatFailsToOpenMidSendEndsInErrorNotSucceed()
+        {
+            string link = Dir + "/ttyGONE";
+            File.Delete(link);
+            Process.Start("ln", "-s " + Mute + " " + link).WaitForExit();
+            // The line goes away after the first reply, so the second frame's port fails to open.
+            Thread fake = Fake((p, n) => { Write(p, Frame(1, Ok)); File.Delete(link); });
+            SerialportFun fun = Fun(link, 0);
+            Assert.Single(Send(fun, 50, Frame(1), Frame(2)));
+            fake.Join();
+            Assert.Equal(PortStateType.Error | PortStateType.End, fun.SendState.State);
+        }
+
+        [Fact]
         public void CommFunRunPutsAcceptedRepliesInReadListAndFinishes()
         {
             CommDataInfo d = Run(Card, 1000, Frame(1), Frame(2, 7));
@@ -162,17 +182,34 @@ namespace Tests
             Assert.Empty(d.ReadList);
         }
 
+        [Fact]
+        public void CommFunRunThatFailsClosesThePortAndTheNextRunWorks()
+        {
+            int checks = 0;
+            CommDataInfo d = new CommDataInfo(new List<byte[]> { Frame(1) }, new List<byte[]>(),
+                new CommPortInfo { Type = CommPortType.COM, Port = new SerialPort(Card, 38400) },
+                (r, w) => ++checks > 1 ? r.Length == 9 : throw new TimeoutException());
+            Run(d);
+            Thread.Sleep(100);
+            Assert.Equal(CommDataState.Going | CommDataState.Error, d.CommState);
+            Assert.False(((SerialPort)d.PortInfo.Port).IsOpen);
+            Run(d);
+            Assert.Equal(CommDataState.Going | CommDataState.Finish, d.CommState);
+            Assert.Equal(new[] { Frame(1, Ok) }, d.ReadList);
+        }
+
         // Mode1_01 compares only the checksum's low byte (second to last): a wrong low byte makes a
-        // bad frame (Error once FrameErrorMax is passed), a wrong high byte passes.
+        // bad frame (Error once FrameErrorMax is passed), a wrong high byte passes. None takes both.
         [Theory]
-        [InlineData(2, PortStateType.Error, 0)]
-        [InlineData(1, PortStateType.Succeed, 1)]
-        public void DataVerifyComparesTheChecksumLowByte(int fromEnd, PortStateType result, int replies)
+        [InlineData(PortVerifyType.Mode1_01, 2, PortStateType.Error, 0)]
+        [InlineData(PortVerifyType.Mode1_01, 1, PortStateType.Succeed, 1)]
+        [InlineData(PortVerifyType.None, 2, PortStateType.Succeed, 1)]
+        public void DataVerifyComparesTheChecksumLowByte(PortVerifyType verify, int fromEnd, PortStateType result, int replies)
         {
             byte[] reply = Frame(1, Ok);
             reply[reply.Length - fromEnd] ^= 0xFF;
             Thread fake = Fake((p, n) => Write(p, reply));
-            SerialportFun fun = Fun(Mute, 0);
+            SerialportFun fun = Fun(Mute, 0, verify);
             Assert.Equal(replies, Send(fun, 50, Frame(1)).Count);
             Assert.Equal(Sent | result, fun.SendState.State);
             fake.Join();

@@ -253,12 +253,12 @@ namespace SerialportFunction
                                 sumLength = (sumLength << 8) + (byte)list[3] + 7;
                             }
                         }
-                        // The whole buffer is checked once it reaches the expected length, so it
-                        // may hold extra trailing bytes beyond sumLength.
+                        // Once the buffer reaches the expected length, its first sumLength bytes
+                        // are checked; extra trailing bytes are left out.
                         if (sumLength > 0 && list.Count >= sumLength)
                         {
-                            byte[] bytesRe = new byte[list.Count];
-                            list.CopyTo(bytesRe);
+                            byte[] bytesRe = new byte[sumLength];
+                            list.CopyTo(0, bytesRe, 0, sumLength);
                             if (DataVerify(ComParam.verify, bytesRe) && bytesRe[0] == 0x75) // 校验数据正确
                             {
                                 SerialData.ReceiveList.Add(bytesRe);
@@ -308,12 +308,12 @@ namespace SerialportFunction
                 }
                 try
                 {
-                    // Exits once all frames are acknowledged or any Interrupt flag (Error,
-                    // Timeout, Succeed, End, Nonentity) is set. Otherwise the next frame is sent
-                    // on a freshly opened port.
+                    // Exits once all frames are acknowledged (Succeed, unless an Error cleared the
+                    // list) or any Interrupt flag (Error, Timeout, Succeed, End, Nonentity) is set.
+                    // Otherwise the next frame is sent on a freshly opened port.
                     if (SerialData.SendList.Count == 0 || (int)(SendState.State & PortStateType.Interrupt) != 0)
                     {
-                        if (SerialData.SendList.Count == 0)
+                        if (SerialData.SendList.Count == 0 && (SendState.State & PortStateType.Error) == 0)
                             SendState.State |= PortStateType.Succeed;
                         return;
                     }
@@ -332,9 +332,8 @@ namespace SerialportFunction
             if (bytes.Length == 0 || bytes == null) return right;
             switch (typ)
             {
-                // With None verification the method always returns false, so SendBytesList never
-                // accepts a reply in that mode.
-                case PortVerifyType.None: ;
+                // With None verification any reply is accepted.
+                case PortVerifyType.None: right = true;
                     break;
                 case PortVerifyType.Mode1_01:
                     if (bytes.Length < 7) return right;
@@ -438,6 +437,8 @@ namespace SerialportFunction
         public void Run() // 启动执行线程
         {
             Thread RunThread;
+            CommData.CommState = CommDataState.None; // a new run starts without the last run's flags
+            CommData.PortInfo.State = CommPortState.None;
             switch (CommData.PortInfo.Type)
             {
                 case CommPortType.COM:
@@ -505,9 +506,8 @@ namespace SerialportFunction
                             if (right == true){
                                 CommData.ReadList.Add(buffer); // 校验接收正确则添加到列表
                                 retry = 0;
-                                // The timeout resets to a fixed 10000 after each good reply,
-                                // whatever OverTime was set to.
-                                overtime = 10000;
+                                // The timeout goes back to OverTime after each good reply.
+                                overtime = CommData.OverTime;
                                 break;
                             }
                         }
@@ -540,8 +540,9 @@ namespace SerialportFunction
             catch
             {
                 CommData.CommState |= CommDataState.Error;
+                if (((SerialPort)CommData.PortInfo.Port).IsOpen) ((SerialPort)CommData.PortInfo.Port).Close();
                 // Called again so that PortInfo.State reflects the port's condition after the
-                // failure. State flags are only ever added, never cleared.
+                // failure. State flags are only added during a run; Run clears them.
                 CheckCOM((SerialPort)CommData.PortInfo.Port);
             }
         }
