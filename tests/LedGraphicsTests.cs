@@ -161,6 +161,25 @@ namespace Tests
         }
 
         [Fact]
+        public void BorderEdgesContinueThePatternRoundTheFrame()
+        {
+            Color[] c = { Color.Red, Color.Lime, Color.Blue };
+            Bitmap tile = new Bitmap(3, 2);
+            for (int x = 0; x < 6; x++) tile.SetPixel(x % 3, x / 3, c[x % 3]);
+            Bitmap framed = LedDraw.DrawBorder(tile, new Size(20, 12));
+            Bitmap page = Filled(20, 12, Color.Black);
+            LedDraw.DrawBorder(page, tile, 1);
+            // The k-th pixel clockwise round the outer ring from the top-left corner shows tile
+            // column k % 3 (k - 1 for step 1): top, right, bottom and left edge.
+            for (int i = 5; i < 8; i++)
+                foreach (int[] p in new[] { new[] { i, 0, i }, new[] { 19, i, 20 + i }, new[] { i, 11, 51 - i }, new[] { 0, i, 63 - i } })
+                {
+                    Assert.Equal(c[p[2] % 3].ToArgb(), framed.GetPixel(p[0], p[1]).ToArgb());
+                    Assert.Equal(c[(p[2] + 2) % 3].ToArgb(), page.GetPixel(p[0], p[1]).ToArgb());
+                }
+        }
+
+        [Fact]
         public void GifEffectsSaveAnimationsOfTheirFrames()
         {
             Bitmap src = Filled(24, 8, Color.Black);

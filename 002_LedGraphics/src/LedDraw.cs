@@ -225,7 +225,7 @@ namespace LedGraphics
             // Shifts the strip left by the length already used, so the next edge continues the
             // pattern rather than restarting it.
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(siz.Width, borderline.Height, borderline.Width - siz.Width, borderline.Height)
+             new Rectangle(siz.Width, 0, borderline.Width - siz.Width, borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -246,7 +246,7 @@ namespace LedGraphics
 
             back.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-            new Rectangle(siz.Height, borderline.Height, borderline.Width, borderline.Height),
+            new Rectangle(siz.Height, 0, borderline.Width, borderline.Height),
              GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -267,7 +267,7 @@ namespace LedGraphics
 
             back.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(siz.Width, borderline.Height, borderline.Width, borderline.Height)
+             new Rectangle(siz.Width, 0, borderline.Width, borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -344,7 +344,7 @@ namespace LedGraphics
             // starting orientation, so all four rotations must run.
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(bpmsiz.Width, borderline.Height, borderline.Width - bpmsiz.Width, borderline.Height)
+             new Rectangle(bpmsiz.Width, 0, borderline.Width - bpmsiz.Width, borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -365,7 +365,7 @@ namespace LedGraphics
 
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-            new Rectangle(bpmsiz.Height, borderline.Height, borderline.Width, borderline.Height),
+            new Rectangle(bpmsiz.Height, 0, borderline.Width, borderline.Height),
              GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -386,7 +386,7 @@ namespace LedGraphics
 
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(bpmsiz.Width, borderline.Height, borderline.Width , borderline.Height)
+             new Rectangle(bpmsiz.Width, 0, borderline.Width , borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
