@@ -149,22 +149,25 @@ namespace LedGraphics
                 int left = 0;
                 for (int j = 0; j < bl.Count; j++)
                 {
-                    // A scale of 0.1 can round a small character down to zero width or height.
+                    // A scale of 0.1 would round a small character down to zero width or height,
+                    // so each side keeps at least one pixel.
                     Bitmap img = new Bitmap(bl[j], 
-                        new Size((int)(bl[j].Width * scale),  (int)(bl[j].Height * scale)));
+                        new Size(Math.Max(1, (int)(bl[j].Width * scale)),  Math.Max(1, (int)(bl[j].Height * scale))));
                     TextureBrush brush = new TextureBrush(img);
-                    brush.RotateTransform((float)(angle));
+                    brush.TranslateTransform(left, 0);
+                    brush.RotateTransform((float)(angle * 180 / Math.PI));
                     g.FillRectangle(brush, new Rectangle(left, 0, img.Width, img.Height));
+                    brush.Dispose(); img.Dispose();
 
                     // Characters advance by their unscaled width, so scaled-up glyphs are clipped
                     // at the next slot and scaled-down ones leave gaps.
                     left += (int)bl[j].Width;
                 }
 
+                g.Dispose();
                 rtn.AddImage(bitmap, 10, false, ImageGif.DisposalMethod.NoDisposalImage);
             }
 
-            rtn.SaveFile(@"F:\456.gif");
             return (rtn);
         }
     }
