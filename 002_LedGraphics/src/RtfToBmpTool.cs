@@ -172,10 +172,15 @@ namespace LedGraphics
 
                 case RtfLineMode.SingleLine:
                     Size SSize = PageSet.PageSize;
-                    // The single-line height comes from the font at the middle of the text, which
-                    // is taken as representative of the whole line.
+                    // The single-line height comes from the tallest font in the text (the font at
+                    // the middle when it is empty), so every line fits and Print moves forward.
                     rtbox.SelectionStart = rtbox.TextLength / 2;
                     SSize.Height = (int)pageG.MeasureString("00", rtbox.SelectionFont).Height;
+                    for (int i = 0; i < rtbox.TextLength; i++)
+                    {
+                        rtbox.Select(i, 1);
+                        SSize.Height = Math.Max(SSize.Height, (int)pageG.MeasureString("00", rtbox.SelectionFont).Height);
+                    }
                     // A quarter is added to the height for descenders, and this one bitmap is
                     // reused for every page; it is not cleared between passes apart from the Clear
                     // call at the start of each.
@@ -417,7 +422,9 @@ namespace LedGraphics
                             }
                         }
                         else if (xstest == BmpList[xs].Width)
-                            xstest = 0;
+                        {
+                            xstest = 0; xs++;
+                        }
 
                         imageList.Add((Bitmap)PageImage.Clone());
                         // Pages are cleared to black here rather than to PageSet.BackColor.
