@@ -69,8 +69,10 @@ namespace LedGraphics
                 // g and pen take no part in the frames.
                 bmap = LedDraw.Spiral(bmp, angle, bmp.Width/2);
                 rtn.AddImage((Bitmap)bmap.Clone(), 1, false, ImageGif.DisposalMethod.NoDisposalImage);
+                bmap.Dispose();
                 g.Clear(Color.Black);
             }
+            bitmap1.Dispose(); g.Dispose(); pen.Dispose();
             return (rtn);
         }
 
@@ -111,6 +113,7 @@ namespace LedGraphics
                 rtn.AddImage((Bitmap)bmap.Clone(), 10, false, ImageGif.DisposalMethod.NoDisposalImage);
                 g.Clear(Color.Black);
             }
+            g.Dispose(); pen.Dispose(); bmap.Dispose();
             return (rtn);
         }
 

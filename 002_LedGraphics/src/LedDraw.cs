@@ -48,6 +48,7 @@ namespace LedGraphics
                 {
                     g.DrawLine(myPen, new Point(Start.X, i + Start.Y), new Point(Start.X + Siz.Width, i + Start.Y));
                 }
+                g.Dispose(); myPen.Dispose();
             }
             catch
             {
@@ -172,10 +173,12 @@ namespace LedGraphics
         /// </summary>
         public static IList<byte[]> GetImageBytes(Bitmap image, IList<Color> colorlist , Size siz)
         {
-            Bitmap temp = new Bitmap(siz.Width, siz.Height);
-            Graphics g = Graphics.FromImage (temp);
-            g.DrawImage(image, new Point(0, 0));
-            return GetImageBytes(temp, colorlist);
+            using (Bitmap temp = new Bitmap(siz.Width, siz.Height))
+            using (Graphics g = Graphics.FromImage (temp))
+            {
+                g.DrawImage(image, new Point(0, 0));
+                return GetImageBytes(temp, colorlist);
+            }
         }
 
         /// <summary>
@@ -287,6 +290,7 @@ namespace LedGraphics
 
 
             back.RotateFlip(RotateFlipType.Rotate270FlipNone);
+            g.Dispose(); mixG.Dispose(); tbrush.Dispose(); borderline.Dispose();
             return back;
         }
 
@@ -406,6 +410,7 @@ namespace LedGraphics
 
 
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
+            g.Dispose(); mixG.Dispose(); tbrush.Dispose(); borderline.Dispose(); tempborder.Dispose();
         }
 
         /// <summary>
@@ -683,6 +688,7 @@ namespace LedGraphics
                 richTextBox1.Select(i, 1);
                 bmplist.Add(LedDraw.GetStringToBitmap(richTextBox1.SelectedText , richTextBox1.SelectionFont, richTextBox1.SelectionColor));
             }
+            richTextBox1.Dispose();
             return bmplist;
         }
 
@@ -727,6 +733,7 @@ namespace LedGraphics
                 {
                 }
             }
+            bmp2.Dispose(); copyg.Dispose(); myPen.Dispose();
             return back;
         }
 
@@ -772,6 +779,7 @@ namespace LedGraphics
                 gif.AddImage((Bitmap)back.Clone()  , 1, false, ImageGif.DisposalMethod.NoDisposalImage); 
                     copyg.Clear(Color.Black);
             }
+            back.Dispose(); bmp2.Dispose(); copyg.Dispose(); myPen.Dispose();
 
             return gif;
         }

@@ -57,7 +57,7 @@ namespace LedGraphics
         public static IList<Bitmap> FileToBmp(string filename, ToBmpSeting PageSet)
         {
             DateTime n1 = DateTime.Now;
-            RichTextBox rtbox = new RichTextBox();
+            using (RichTextBox rtbox = new RichTextBox())
             try
             {
                 rtbox.LoadFile(filename);
@@ -432,6 +432,7 @@ namespace LedGraphics
                         if (xs >= BmpList.Count) break;
                     }
 
+                    for (int i = 0; i < BmpList.Count; i++) BmpList[i].Dispose();
                     PageImage.Dispose(); pageG.Dispose();
                     break;
                 case RtfLineMode.VerticalContinuous:
@@ -473,7 +474,7 @@ namespace LedGraphics
                         imageList.Add((Bitmap)PageImage.Clone());
                         pageG.Clear(Color.Black);
                     };
-                    PageImage.Dispose(); pageG.Dispose();
+                    PageImage.Dispose(); pageG.Dispose(); BmpLine4.Dispose();
 
                     // Here BmpAllLength holds the total width of all pages, that is page count ×
                     // page width.
@@ -483,6 +484,7 @@ namespace LedGraphics
                     break;
             }
 
+            rtbox.Dispose(); rtbox2.Dispose();
             return imageList;
         }
 
@@ -699,6 +701,7 @@ namespace LedGraphics
                 gImg.Dispose();
                 gImg = Graphics.FromImage(bitmap2);
                 gImg.DrawImage(bitmap1, new Rectangle(0, 0, w, h), new Rectangle(0, 0, w, h), GraphicsUnit.Pixel);
+                gImg.Dispose(); bitmap1.Dispose(); rtbox.Dispose();
                 return bitmap2;
                 
             }
