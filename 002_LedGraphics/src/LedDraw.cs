@@ -48,6 +48,7 @@ namespace LedGraphics
                 {
                     g.DrawLine(myPen, new Point(Start.X, i + Start.Y), new Point(Start.X + Siz.Width, i + Start.Y));
                 }
+                g.Dispose(); myPen.Dispose();
             }
             catch
             {
@@ -172,10 +173,12 @@ namespace LedGraphics
         /// </summary>
         public static IList<byte[]> GetImageBytes(Bitmap image, IList<Color> colorlist , Size siz)
         {
-            Bitmap temp = new Bitmap(siz.Width, siz.Height);
-            Graphics g = Graphics.FromImage (temp);
-            g.DrawImage(image, new Point(0, 0));
-            return GetImageBytes(temp, colorlist);
+            using (Bitmap temp = new Bitmap(siz.Width, siz.Height))
+            using (Graphics g = Graphics.FromImage (temp))
+            {
+                g.DrawImage(image, new Point(0, 0));
+                return GetImageBytes(temp, colorlist);
+            }
         }
 
         /// <summary>
@@ -225,7 +228,7 @@ namespace LedGraphics
             // Shifts the strip left by the length already used, so the next edge continues the
             // pattern rather than restarting it.
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(siz.Width, borderline.Height, borderline.Width - siz.Width, borderline.Height)
+             new Rectangle(siz.Width, 0, borderline.Width - siz.Width, borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -246,7 +249,7 @@ namespace LedGraphics
 
             back.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-            new Rectangle(siz.Height, borderline.Height, borderline.Width, borderline.Height),
+            new Rectangle(siz.Height, 0, borderline.Width, borderline.Height),
              GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -267,7 +270,7 @@ namespace LedGraphics
 
             back.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(siz.Width, borderline.Height, borderline.Width, borderline.Height)
+             new Rectangle(siz.Width, 0, borderline.Width, borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -287,6 +290,7 @@ namespace LedGraphics
 
 
             back.RotateFlip(RotateFlipType.Rotate270FlipNone);
+            g.Dispose(); mixG.Dispose(); tbrush.Dispose(); borderline.Dispose();
             return back;
         }
 
@@ -344,7 +348,7 @@ namespace LedGraphics
             // starting orientation, so all four rotations must run.
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(bpmsiz.Width, borderline.Height, borderline.Width - bpmsiz.Width, borderline.Height)
+             new Rectangle(bpmsiz.Width, 0, borderline.Width - bpmsiz.Width, borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -365,7 +369,7 @@ namespace LedGraphics
 
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-            new Rectangle(bpmsiz.Height, borderline.Height, borderline.Width, borderline.Height),
+            new Rectangle(bpmsiz.Height, 0, borderline.Width, borderline.Height),
              GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -386,7 +390,7 @@ namespace LedGraphics
 
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
             mixG.DrawImage(borderline, 0, 0,
-             new Rectangle(bpmsiz.Width, borderline.Height, borderline.Width , borderline.Height)
+             new Rectangle(bpmsiz.Width, 0, borderline.Width , borderline.Height)
               , GraphicsUnit.Pixel);
             tbrush.Dispose();
 
@@ -406,6 +410,7 @@ namespace LedGraphics
 
 
             Bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
+            g.Dispose(); mixG.Dispose(); tbrush.Dispose(); borderline.Dispose(); tempborder.Dispose();
         }
 
         /// <summary>
@@ -683,6 +688,7 @@ namespace LedGraphics
                 richTextBox1.Select(i, 1);
                 bmplist.Add(LedDraw.GetStringToBitmap(richTextBox1.SelectedText , richTextBox1.SelectionFont, richTextBox1.SelectionColor));
             }
+            richTextBox1.Dispose();
             return bmplist;
         }
 
@@ -727,6 +733,7 @@ namespace LedGraphics
                 {
                 }
             }
+            bmp2.Dispose(); copyg.Dispose(); myPen.Dispose();
             return back;
         }
 
@@ -772,6 +779,7 @@ namespace LedGraphics
                 gif.AddImage((Bitmap)back.Clone()  , 1, false, ImageGif.DisposalMethod.NoDisposalImage); 
                     copyg.Clear(Color.Black);
             }
+            back.Dispose(); bmp2.Dispose(); copyg.Dispose(); myPen.Dispose();
 
             return gif;
         }

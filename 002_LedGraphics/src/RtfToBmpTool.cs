@@ -57,7 +57,7 @@ namespace LedGraphics
         public static IList<Bitmap> FileToBmp(string filename, ToBmpSeting PageSet)
         {
             DateTime n1 = DateTime.Now;
-            RichTextBox rtbox = new RichTextBox();
+            using (RichTextBox rtbox = new RichTextBox())
             try
             {
                 rtbox.LoadFile(filename);
@@ -172,10 +172,15 @@ namespace LedGraphics
 
                 case RtfLineMode.SingleLine:
                     Size SSize = PageSet.PageSize;
-                    // The single-line height comes from the font at the middle of the text, which
-                    // is taken as representative of the whole line.
+                    // The single-line height comes from the tallest font in the text (the font at
+                    // the middle when it is empty), so every line fits and Print moves forward.
                     rtbox.SelectionStart = rtbox.TextLength / 2;
                     SSize.Height = (int)pageG.MeasureString("00", rtbox.SelectionFont).Height;
+                    for (int i = 0; i < rtbox.TextLength; i++)
+                    {
+                        rtbox.Select(i, 1);
+                        SSize.Height = Math.Max(SSize.Height, (int)pageG.MeasureString("00", rtbox.SelectionFont).Height);
+                    }
                     // A quarter is added to the height for descenders, and this one bitmap is
                     // reused for every page; it is not cleared between passes apart from the Clear
                     // call at the start of each.
@@ -417,7 +422,9 @@ namespace LedGraphics
                             }
                         }
                         else if (xstest == BmpList[xs].Width)
-                            xstest = 0;
+                        {
+                            xstest = 0; xs++;
+                        }
 
                         imageList.Add((Bitmap)PageImage.Clone());
                         // Pages are cleared to black here rather than to PageSet.BackColor.
@@ -425,6 +432,7 @@ namespace LedGraphics
                         if (xs >= BmpList.Count) break;
                     }
 
+                    for (int i = 0; i < BmpList.Count; i++) BmpList[i].Dispose();
                     PageImage.Dispose(); pageG.Dispose();
                     break;
                 case RtfLineMode.VerticalContinuous:
@@ -466,7 +474,7 @@ namespace LedGraphics
                         imageList.Add((Bitmap)PageImage.Clone());
                         pageG.Clear(Color.Black);
                     };
-                    PageImage.Dispose(); pageG.Dispose();
+                    PageImage.Dispose(); pageG.Dispose(); BmpLine4.Dispose();
 
                     // Here BmpAllLength holds the total width of all pages, that is page count ×
                     // page width.
@@ -476,6 +484,7 @@ namespace LedGraphics
                     break;
             }
 
+            rtbox.Dispose(); rtbox2.Dispose();
             return imageList;
         }
 
@@ -692,6 +701,7 @@ namespace LedGraphics
                 gImg.Dispose();
                 gImg = Graphics.FromImage(bitmap2);
                 gImg.DrawImage(bitmap1, new Rectangle(0, 0, w, h), new Rectangle(0, 0, w, h), GraphicsUnit.Pixel);
+                gImg.Dispose(); bitmap1.Dispose(); rtbox.Dispose();
                 return bitmap2;
                 
             }
