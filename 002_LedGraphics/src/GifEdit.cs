@@ -171,6 +171,7 @@ namespace LedGraphics
                 rtn.AddImage(bitmap, 10, false, ImageGif.DisposalMethod.NoDisposalImage);
             }
 
+            rtn.SaveFile(@"F:\456.gif");
             return (rtn);
         }
     }
