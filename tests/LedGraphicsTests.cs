@@ -45,6 +45,21 @@ namespace Tests
             Assert.True(Lit(now) > Lit(all[0]) / 2);
         }
 
+        [Fact]
+        public void DialScaleLeavesTheTransformAsItFoundIt()
+        {
+            using (Bitmap b = new Bitmap(64, 64))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                DrawDial.DrawScale(ScaleType.Line, new SizeF(64, 64), Color.Red, g);
+                Assert.True(g.Transform.IsIdentity);
+                DrawDial.DrawScale(ScaleType.Line, new SizeF(64, 64), Color.Red, g, 2, 4, 0, 0);
+                Assert.True(g.Transform.IsIdentity);
+                DrawDial.DrawScale(ScaleType.Spot, new SizeF(64, 64), Color.Red, g, 2, 4, 0, 0);
+                Assert.True(g.Transform.IsIdentity);
+            }
+        }
+
         static long Hash(Bitmap b)
         {
             long h = 0;

@@ -194,7 +194,7 @@ namespace LedGraphics
                         else graph.FillRectangle(b, rect);
                     }
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - sec / 2f), -(siz.Height / 2f - sec / 2f));
+                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
@@ -344,7 +344,7 @@ namespace LedGraphics
                                               (int)(((len+ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                         }
                     }
-                    graph.TranslateTransform(-(siz.Width / 2f - sec / 2f), -(siz.Height / 2f - sec / 2f));
+                    graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
                 }
 
                 //hour--------------------------------------------------
@@ -437,7 +437,7 @@ namespace LedGraphics
                                           (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                     }
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - sec / 2f), -(siz.Height / 2f - sec / 2f));
+                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
