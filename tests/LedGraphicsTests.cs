@@ -270,6 +270,17 @@ namespace Tests
             Assert.True(Blank(stock, gb + 94 * 9 * 32, 94 * 6 * 32)); // rows 10-15: unassigned
         }
 
+        [Fact]
+        public void WordStockAgainGivesTheSameTableAndAsciiUsesCharFont()
+        {
+            WordStockClass ws = new WordStockClass();
+            byte[] first = ws.GetWordStock();
+            Assert.Equal(first, ws.GetWordStock());
+            ws.CharFont = new Font(ws.CharFont.FontFamily, 14);
+            byte[] big = ws.GetWordStock();
+            Assert.NotEqual(new ArraySegment<byte>(first, 0, 95 * 16), new ArraySegment<byte>(big, 0, 95 * 16));
+        }
+
         static bool Blank(byte[] b, int start, int len)
         {
             for (int i = start; i < start + len; i++) if (b[i] != 0) return false;

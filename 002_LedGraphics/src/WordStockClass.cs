@@ -199,6 +199,7 @@ namespace LedGraphics
             int lenth = (CharWidth + 7) / 8 * CharHeight;
 
             IList<byte[]> bytelist = new List<byte[]>();
+            ASCNum = 0;
             // One thread is started per ASCII character; the results are stored by list position,
             // so the output order follows the resource order.
             foreach (char chr in asciiStr)
@@ -209,8 +210,7 @@ namespace LedGraphics
                 bytelist.Add(bytes);
                 Trd.Start(new GetCharBytesPar(chr, bytes, CharType.ASC));
             }
-            // ASCNum is never reset, so a second call on the same object counts on from the first
-            // and this wait no longer holds back until the new threads finish.
+            // Waits until every ASCII thread has counted its glyph.
             while (ASCNum < allchar)
             {
                 Thread.Sleep(10);
@@ -252,15 +252,15 @@ namespace LedGraphics
             {
                 w = CharWidth; h = CharHeight;
             }
-            // The workers share WordFont, and libgdiplus is not safe to call from several threads at
+            // The workers share the fonts, and libgdiplus is not safe to call from several threads at
             // once, so each glyph is drawn and packed under one lock.
             lock (WordFont)
             {
                 Bitmap bitmap1 = new Bitmap(w, h);
                 Graphics gImg = Graphics.FromImage(bitmap1);
-                // Every glyph, ASCII included, is drawn with WordFont in red, and only red pixels are
-                // turned into set dots.
-                gImg.DrawString(par.chr + "", WordFont, Brushes.Red, new PointF(Location.X, Location.Y));
+                // GB2312 glyphs are drawn with WordFont, the others with CharFont, in red, and only
+                // red pixels are turned into set dots.
+                gImg.DrawString(par.chr + "", par.type == CharType.GB2321 ? WordFont : CharFont, Brushes.Red, new PointF(Location.X, Location.Y));
                 gImg.Dispose();
                 IList<Color> colorList = new List<Color>();
                 colorList.Add(Color.Red);
