@@ -322,6 +322,6 @@ namespace LedGraphics
         public GifType Typ;
         public Size Siz;
         public GifEditParameter(string _file, Size _siz, GifType _typ)
-          { FileName = _file;}
+          { FileName = _file; Siz = _siz; Typ = _typ; }
     }
 }
