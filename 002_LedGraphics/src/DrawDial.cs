@@ -100,6 +100,8 @@ namespace LedGraphics
                 g.Clear(Color.Black);
             }
 
+            g.Dispose();
+            bmp.Dispose();
             return bl;
         }
         /// <summary>
@@ -136,6 +138,7 @@ namespace LedGraphics
             // The hands read the clock themselves; no time is passed in.
             DrawDial.DrawNowHand(handtyp, siz, hcol, mcol, scol, g);
 
+            g.Dispose();
             return bmp;
         }
         /// <summary>
@@ -260,6 +263,7 @@ namespace LedGraphics
                 }
                 graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
+            b.Dispose();
         }
 
         /// <summary> 目盛情報上の図像に基づいて、目盛を描く。指定直径も有り(秒と時) </summary>
@@ -344,6 +348,7 @@ namespace LedGraphics
                                               (int)(((len+ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                         }
                     }
+                    p.Dispose();
                     graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
                 }
 
@@ -417,6 +422,7 @@ namespace LedGraphics
                     graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
                 }
 
+                b.Dispose();
                 return;
             }
 
@@ -437,6 +443,7 @@ namespace LedGraphics
                                           (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                     }
                 }
+                p.Dispose();
                 graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
@@ -498,6 +505,7 @@ namespace LedGraphics
                 }
                 graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
+            b.Dispose();
         }
 
         /// <summary>
@@ -618,12 +626,14 @@ namespace LedGraphics
                         p = new Pen(b, bold);
                         graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),            
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
+                        p.Dispose();
                     }
                     break;
             }
 
             // 坐标回归原位
             graph.TranslateTransform(-siz.Width / 2f,- siz.Height / 2f);
+            b.Dispose();
         }
 
         /// <summary>
@@ -696,11 +706,13 @@ namespace LedGraphics
                         p = new Pen(b, bold);
                         graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
+                        p.Dispose();
                     }
                     break;
             }
             // 坐标回归原位
             graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            b.Dispose();
         }
 
         /// <summary>
@@ -758,12 +770,14 @@ namespace LedGraphics
                         p = new Pen(b, sec2);
                         graph.DrawLine(p, new Point((int)(len1 * Math.Cos(arc)),
                             (int)(len1 * Math.Sin(arc))), new Point(0, 0));
+                        p.Dispose();
                     }
                     break;
             }
 
             // 坐标回归原位
             graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            b.Dispose();
         }
     }
     
