@@ -395,14 +395,11 @@ namespace LedGraphics
                     if (o < 1) o = 1;
                     // 坐标移动
                     graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
-                    // A quarter-turn step over 12 passes visits only four positions (below, right,
-                    // above and left of the centre), each three times. The i-based nudges below
-                    // differ between passes on one position: i=0 moves right, while i=4 and i=8 do
-                    // not. Each emphasised mark is therefore the union of up to three offset
-                    // squares.
-                    ary = Math.PI / 2;
+                    // Only the hour positions 0, 3, 6 and 9 (below, right, above and left of the
+                    // centre), each once, with the same nudges as their hour marks.
+                    ary = Math.PI * 2 / 12;
                     len = siz.Width / 2d;
-                    for (int i = 0; i < 12; i++)
+                    for (int i = 0; i < 12; i += 3)
                     {
                         float x = (int)(((len + ScaleReinforce) * Math.Sin(i * ary) + 0.5));
                         float y = (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5));
@@ -484,9 +481,9 @@ namespace LedGraphics
                 if (o < 1) o = 1;
                 // 坐标移动
                 graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
-                ary = Math.PI / 2;
+                ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d;
-                for (int i = 0; i < 12; i++)
+                for (int i = 0; i < 12; i += 3)
                 {
                     float x = (int)(((len + ScaleReinforce) * Math.Sin(i * ary) + 0.5));
                     float y = (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5));
@@ -521,9 +518,10 @@ namespace LedGraphics
             Color mcol, Color scol, Graphics g)
         {
             int h, m, s;
-            h = DateTime.Now.Hour;
-            m = DateTime.Now.Minute;
-            s = DateTime.Now.Second;
+            DateTime now = DateTime.Now;
+            h = now.Hour;
+            m = now.Minute;
+            s = now.Second;
 
             double arc, ry;
             ry = Math.PI * 2 / 12; //1小时
