@@ -45,6 +45,21 @@ namespace Tests
             Assert.True(Lit(now) > Lit(all[0]) / 2);
         }
 
+        [Fact]
+        public void DialScaleLeavesTheTransformAsItFoundIt()
+        {
+            using (Bitmap b = new Bitmap(64, 64))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                DrawDial.DrawScale(ScaleType.Line, new SizeF(64, 64), Color.Red, g);
+                Assert.True(g.Transform.IsIdentity);
+                DrawDial.DrawScale(ScaleType.Line, new SizeF(64, 64), Color.Red, g, 2, 4, 0, 0);
+                Assert.True(g.Transform.IsIdentity);
+                DrawDial.DrawScale(ScaleType.Spot, new SizeF(64, 64), Color.Red, g, 2, 4, 0, 0);
+                Assert.True(g.Transform.IsIdentity);
+            }
+        }
+
         static long Hash(Bitmap b)
         {
             long h = 0;
@@ -272,6 +287,17 @@ namespace Tests
             int gb = ws.CharStockLength;
             Assert.False(Blank(stock, gb, 94 * 9 * 32));        // rows 1-9: symbols
             Assert.True(Blank(stock, gb + 94 * 9 * 32, 94 * 6 * 32)); // rows 10-15: unassigned
+        }
+
+        [Fact]
+        public void WordStockAgainGivesTheSameTableAndAsciiUsesCharFont()
+        {
+            WordStockClass ws = new WordStockClass();
+            byte[] first = ws.GetWordStock();
+            Assert.Equal(first, ws.GetWordStock());
+            ws.CharFont = new Font(ws.CharFont.FontFamily, 14);
+            byte[] big = ws.GetWordStock();
+            Assert.NotEqual(new ArraySegment<byte>(first, 0, 95 * 16), new ArraySegment<byte>(big, 0, 95 * 16));
         }
 
         static bool Blank(byte[] b, int start, int len)

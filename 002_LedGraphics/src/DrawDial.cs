@@ -100,6 +100,8 @@ namespace LedGraphics
                 g.Clear(Color.Black);
             }
 
+            g.Dispose();
+            bmp.Dispose();
             return bl;
         }
         /// <summary>
@@ -136,6 +138,7 @@ namespace LedGraphics
             // The hands read the clock themselves; no time is passed in.
             DrawDial.DrawNowHand(handtyp, siz, hcol, mcol, scol, g);
 
+            g.Dispose();
             return bmp;
         }
         /// <summary>
@@ -194,7 +197,7 @@ namespace LedGraphics
                         else graph.FillRectangle(b, rect);
                     }
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - sec / 2f), -(siz.Height / 2f - sec / 2f));
+                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
@@ -260,6 +263,7 @@ namespace LedGraphics
                 }
                 graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
+            b.Dispose();
         }
 
         /// <summary> 目盛情報上の図像に基づいて、目盛を描く。指定直径も有り(秒と時) </summary>
@@ -344,7 +348,8 @@ namespace LedGraphics
                                               (int)(((len+ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                         }
                     }
-                    graph.TranslateTransform(-(siz.Width / 2f - sec / 2f), -(siz.Height / 2f - sec / 2f));
+                    p.Dispose();
+                    graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
                 }
 
                 //hour--------------------------------------------------
@@ -390,14 +395,11 @@ namespace LedGraphics
                     if (o < 1) o = 1;
                     // 坐标移动
                     graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
-                    // A quarter-turn step over 12 passes visits only four positions (below, right,
-                    // above and left of the centre), each three times. The i-based nudges below
-                    // differ between passes on one position: i=0 moves right, while i=4 and i=8 do
-                    // not. Each emphasised mark is therefore the union of up to three offset
-                    // squares.
-                    ary = Math.PI / 2;
+                    // Only the hour positions 0, 3, 6 and 9 (below, right, above and left of the
+                    // centre), each once, with the same nudges as their hour marks.
+                    ary = Math.PI * 2 / 12;
                     len = siz.Width / 2d;
-                    for (int i = 0; i < 12; i++)
+                    for (int i = 0; i < 12; i += 3)
                     {
                         float x = (int)(((len + ScaleReinforce) * Math.Sin(i * ary) + 0.5));
                         float y = (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5));
@@ -417,6 +419,7 @@ namespace LedGraphics
                     graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
                 }
 
+                b.Dispose();
                 return;
             }
 
@@ -437,7 +440,8 @@ namespace LedGraphics
                                           (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                     }
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - sec / 2f), -(siz.Height / 2f - sec / 2f));
+                p.Dispose();
+                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
@@ -477,9 +481,9 @@ namespace LedGraphics
                 if (o < 1) o = 1;
                 // 坐标移动
                 graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
-                ary = Math.PI / 2;
+                ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d;
-                for (int i = 0; i < 12; i++)
+                for (int i = 0; i < 12; i += 3)
                 {
                     float x = (int)(((len + ScaleReinforce) * Math.Sin(i * ary) + 0.5));
                     float y = (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5));
@@ -498,6 +502,7 @@ namespace LedGraphics
                 }
                 graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
+            b.Dispose();
         }
 
         /// <summary>
@@ -513,9 +518,10 @@ namespace LedGraphics
             Color mcol, Color scol, Graphics g)
         {
             int h, m, s;
-            h = DateTime.Now.Hour;
-            m = DateTime.Now.Minute;
-            s = DateTime.Now.Second;
+            DateTime now = DateTime.Now;
+            h = now.Hour;
+            m = now.Minute;
+            s = now.Second;
 
             double arc, ry;
             ry = Math.PI * 2 / 12; //1小时
@@ -618,12 +624,14 @@ namespace LedGraphics
                         p = new Pen(b, bold);
                         graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),            
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
+                        p.Dispose();
                     }
                     break;
             }
 
             // 坐标回归原位
             graph.TranslateTransform(-siz.Width / 2f,- siz.Height / 2f);
+            b.Dispose();
         }
 
         /// <summary>
@@ -696,11 +704,13 @@ namespace LedGraphics
                         p = new Pen(b, bold);
                         graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
+                        p.Dispose();
                     }
                     break;
             }
             // 坐标回归原位
             graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            b.Dispose();
         }
 
         /// <summary>
@@ -758,12 +768,14 @@ namespace LedGraphics
                         p = new Pen(b, sec2);
                         graph.DrawLine(p, new Point((int)(len1 * Math.Cos(arc)),
                             (int)(len1 * Math.Sin(arc))), new Point(0, 0));
+                        p.Dispose();
                     }
                     break;
             }
 
             // 坐标回归原位
             graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            b.Dispose();
         }
     }
     
