@@ -195,13 +195,31 @@ namespace Tests
         }
 
         [Fact]
-        public void UnbindWithTheFixedIdsIsAnswered()
+        public void AnOrdinaryAdministratorHasNoAdministratorTab()
+        {
+            string name = New("adm");
+            Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
+            Assert.True(GprsAdministrator.API_CreateAdmin(name, "pw", "", "", ""));
+            Assert.True(GprsAdministrator.API_AdminLogin(name, "pw"));
+            using (formGPRSAdmin form = new formGPRSAdmin())
+            {
+                form.Show();
+                Assert.DoesNotContain(Get<TabPage>(form, "tab_Admin"), Get<TabControl>(form, "tab_Device").TabPages.Cast<TabPage>());
+            }
+        }
+
+        [Fact]
+        public void UnbindFreesTheDeviceOnScreenFromTheUserOnScreen()
         {
             Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
-            GprsAdministrator.Message = "";
-            Click(new formGPRSAdmin(), "unbindToolStripMenuItem_Click");
-            // The server's answer for these fixed ids depends on the users and devices made before.
-            Assert.Contains(GprsAdministrator.Message, new[] { "用户不存在", "设备不存在", "设备没有绑定到该用户" });
+            Assert.True(GprsAdministrator.API_CreateUser());
+            Assert.True(GprsAdministrator.API_ImportDevice(New("D"), GprsAdministrator.lastuserid, "ZH-G0"));
+            Assert.True(GprsAdministrator.API_AdminBindDeviceToUser(GprsAdministrator.lastuserid, GprsAdministrator.laseDeviceID));
+            formGPRSAdmin form = new formGPRSAdmin();
+            Enter(form, "textBox_UserID", GprsAdministrator.lastuserid);
+            Enter(form, "textBox_DeviceID", GprsAdministrator.laseDeviceID);
+            Click(form, "unbindToolStripMenuItem_Click");
+            Assert.Empty(GprsAdministrator.API_GetUserDeviceList(GprsAdministrator.lastUsername));
         }
     }
 }

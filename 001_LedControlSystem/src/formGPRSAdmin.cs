@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
@@ -32,7 +33,7 @@ namespace LedControlSystem
 
         private void button4_Click(object sender, EventArgs e)
         {
-            GprsAdministrator.API_AdminLogin("sa", "gprs");
+            GprsAdministrator.API_AdminLogin(ConfigurationManager.AppSettings["GprsAdminName"], ConfigurationManager.AppSettings["GprsAdminPassword"]);
         }
 
         private void formGPRSAdmin_Load(object sender, EventArgs e)
@@ -45,7 +46,7 @@ namespace LedControlSystem
             }
             else
             {
-                tab_Admin.Hide();
+                tab_Device.TabPages.Remove(tab_Admin);
             }            
         }
 
@@ -235,7 +236,7 @@ namespace LedControlSystem
                 textBox_NewUserPassword.Text = GprsAdministrator.lastPassword;
                 button2_NewUser.Enabled = false;
                 button_ImportDevice.Enabled = true;
-                button_BindDevice.Focus();
+                button_ImportDevice.Focus();
             }
             else
             {
@@ -303,7 +304,7 @@ namespace LedControlSystem
 
         private void unbindToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            GprsAdministrator.API_AdminUnbindDevice("15", "13");
+            GprsAdministrator.API_AdminUnbindDevice(textBox_UserID.Text.Trim(), textBox_DeviceID.Text.Trim());
         }
 
         private void adminUserToolStripMenuItem_Click(object sender, EventArgs e)
