@@ -157,6 +157,9 @@ namespace Tests
                     using (Bitmap bmp = new Bitmap(3, 2)) bmp.Save(dir + gif, ImageFormat.Gif);
                 formAnimationListMaker form = new formAnimationListMaker();
                 Click(form, "button1_Click");
+                // The scan leaves no effect file open: each can now be opened for writing alone.
+                foreach (string f in new[] { "/TextEffect_Wave.swf", "/BackEffect_Stars.swf", @"\BackEffect_Stars.xml" })
+                    File.Open(dir + f, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
                 Get<ComboBox>(form, "comboBox1").SelectedItem = "Wave";
                 Assert.Equal(new Size(3, 2), Get<PictureBox>(form, "pictureBox1").Image.Size);
                 Assert.Contains("<Record ID=\"BackEffect_Stars\" Chinese=\"Stars\">Stars</Record>", Clipboard.GetText());

@@ -16,7 +16,7 @@ public class formAnimationListMaker : Form
         StreamWriter strWriter;
         StreamReader strReader;
         /// <summary>
-        /// xml is never reset, so each scan appends its records to those of earlier scans.
+        /// The records of the last scan, which go to the clipboard.
         /// </summary>
         string xml = "";
         string sourceXml = "<Record ID=\"name\" Chinese=\"value\">value</Record>" + "\r\n";       
@@ -38,6 +38,7 @@ public class formAnimationListMaker : Form
             // Both are cleared together to keep their indexes aligned.
             comboBox1.Items.Clear();
             el.EffectList.Clear();
+            xml = "";
             
             DirectoryInfo di = new DirectoryInfo(@"F:\SourceCode\LedControlSystemV3\LedControlSystem\bin\Debug\effect");
             FileInfo[] fi = di.GetFiles();
@@ -54,6 +55,7 @@ public class formAnimationListMaker : Form
                     byte[] bdata = new byte[fs.Length];
                     BinaryReader br = new BinaryReader(fs);
                     bdata = br.ReadBytes((int)fs.Length);
+                    br.Close();
 
                     string imgfile = @"F:\SourceCode\LedControlSystemV3\LedControlSystem\bin\Debug\effect\" + fi[i].Name.Replace(".swf", ".gif");
                     try
@@ -89,6 +91,7 @@ public class formAnimationListMaker : Form
                         string filename = @"F:\SourceCode\LedControlSystemV3\LedControlSystem\bin\Debug\effect\" + fi[i].Name.Replace(".swf", ".xml");
                         StreamReader sr = new StreamReader(filename);
                         ed.Xml = sr.ReadToEnd();
+                        sr.Close();
                     }
                    
                     // Items and EffectList are appended together, so a combo index equals the list
