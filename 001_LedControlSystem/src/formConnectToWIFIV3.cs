@@ -153,12 +153,12 @@ namespace LedControlSystem
                             , sTempSSID, sTempPass);
 
                         //Set Wi-Fi profile
-                        WlanV3.WlanSetProfile(clientHandle, InterfaceGuid, WlanV3.WlanProfileFlags.AllUser,
+                        nRet = (int)WlanV3.WlanSetProfile(clientHandle, InterfaceGuid, WlanV3.WlanProfileFlags.AllUser,
                                                      strProfileConfig, null, true, IntPtr.Zero, out reasonCode);
 
-                        // Only the reason code from WlanSetProfile decides whether a connection is
-                        // attempted.
-                        if (reasonCode == WlanV3.WlanReasonCode.Success)
+                        // WlanSetProfile's return and its reason code decide whether a connection
+                        // is attempted.
+                        if (nRet == ERROR_SUCCESS && reasonCode == WlanV3.WlanReasonCode.Success)
                         {
                             // The traceenable key must exist in the app settings: if it is
                             // missing, ToString on null throws. Here that lands in the catch
@@ -168,12 +168,15 @@ namespace LedControlSystem
 
                             //Apply Wi-Fi settings
                             ConnPtr = Marshal.AllocHGlobal(Marshal.SizeOf(wlanConn));
-                            Marshal.StructureToPtr(wlanConn, ConnPtr, true);
+                            Marshal.StructureToPtr(wlanConn, ConnPtr, false);
 
                             GUIDPtr = Marshal.AllocHGlobal(Marshal.SizeOf(InterfaceGuid));
-                            Marshal.StructureToPtr(InterfaceGuid, GUIDPtr, true);
+                            Marshal.StructureToPtr(InterfaceGuid, GUIDPtr, false);
 
                             nRet = (int)WlanV3.WlanConnect((uint)(IntPtr)clientHandle, GUIDPtr, ConnPtr, IntPtr.Zero);
+                            Marshal.DestroyStructure(ConnPtr, typeof(WlanV3.WlanConnectionParameters));
+                            Marshal.FreeHGlobal(ConnPtr);
+                            Marshal.FreeHGlobal(GUIDPtr);
                             // WlanConnect reports success as 0 (ERROR_SUCCESS); any other value is
                             // logged as the return code.
                             if (nRet == ERROR_SUCCESS)
@@ -219,22 +222,25 @@ namespace LedControlSystem
                             , sTempSSID, sTempPass);
 
                         //Set Wi-Fi profile
-                        WlanV3.WlanSetProfile(clientHandle, InterfaceGuid, WlanV3.WlanProfileFlags.AllUser,
+                        nRet = (int)WlanV3.WlanSetProfile(clientHandle, InterfaceGuid, WlanV3.WlanProfileFlags.AllUser,
                                                      strProfileConfig, null, true, System.IntPtr.Zero, out reasonCode);
 
-                        if (reasonCode == WlanV3.WlanReasonCode.Success)
+                        if (nRet == ERROR_SUCCESS && reasonCode == WlanV3.WlanReasonCode.Success)
                         {
                             if (System.Configuration.ConfigurationSettings.AppSettings["traceenable"].ToString() == "true")
                                 LogWrite("Wifi network <" + sTempSSID + "> enabled to connection.");
 
                             //Apply Wi-Fi settings
                             ConnPtr = Marshal.AllocHGlobal(Marshal.SizeOf(wlanConn));
-                            Marshal.StructureToPtr(wlanConn, ConnPtr, true);
+                            Marshal.StructureToPtr(wlanConn, ConnPtr, false);
 
                             GUIDPtr = Marshal.AllocHGlobal(Marshal.SizeOf(InterfaceGuid));
-                            Marshal.StructureToPtr(InterfaceGuid, GUIDPtr, true);
+                            Marshal.StructureToPtr(InterfaceGuid, GUIDPtr, false);
 
                             nRet = (int)WlanV3.WlanConnect((uint)(IntPtr)clientHandle, GUIDPtr, ConnPtr, System.IntPtr.Zero);
+                            Marshal.DestroyStructure(ConnPtr, typeof(WlanV3.WlanConnectionParameters));
+                            Marshal.FreeHGlobal(ConnPtr);
+                            Marshal.FreeHGlobal(GUIDPtr);
                             if (nRet == ERROR_SUCCESS)
                                 LogWrite("Connected to <" + sTempSSID + ">.");
                             else

@@ -24,9 +24,8 @@ namespace NativeWifi
         public enum WlanProfileFlags { AllUser }
 
         /// <summary>
-        /// The profile name is held inline, not as a string pointer: the form writes this struct
-        /// with StructureToPtr(..., fDeleteOld: true) into fresh memory, which would free whatever
-        /// garbage sits where the pointer goes (Mono then aborts).
+        /// The profile name is held inline, not as a string pointer, so the memory the form writes
+        /// this struct into holds no pointer of its own.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct WlanConnectionParameters
