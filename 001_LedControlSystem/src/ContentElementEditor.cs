@@ -308,14 +308,14 @@ namespace LedControlSystem
 				switch(e.Index)
 				{
 						case 0:
-							e.Graphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red),new System.Drawing.Rectangle(obj.X,obj.Y+1,obj.Width,obj.Height-2));
+							e.Graphics.FillRectangle(System.Drawing.Brushes.Red,new System.Drawing.Rectangle(obj.X,obj.Y+1,obj.Width,obj.Height-2));
 
 							break;
 						case 1:
-							e.Graphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Green),new System.Drawing.Rectangle(obj.X,obj.Y+1,obj.Width,obj.Height-2));
+							e.Graphics.FillRectangle(System.Drawing.Brushes.Green,new System.Drawing.Rectangle(obj.X,obj.Y+1,obj.Width,obj.Height-2));
 							break;
 						case 2:
-							e.Graphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Yellow),new System.Drawing.Rectangle(obj.X,obj.Y+1,obj.Width,obj.Height-2));
+							e.Graphics.FillRectangle(System.Drawing.Brushes.Yellow,new System.Drawing.Rectangle(obj.X,obj.Y+1,obj.Width,obj.Height-2));
 							break;
 				}
 				e.DrawFocusRectangle ();
@@ -470,6 +470,7 @@ namespace LedControlSystem
 
 		private void elementEditortextBoxContent_TextChanged(object sender, System.EventArgs e)
 		{
+			if (isLoadParam) return;
 			nowElement.Content=elementEditortextBoxContent.Text.Trim();
 			UpdateParam(LedControl.LedContentEventType.UpdateFontSet,this);//通知主设置页面更新当前页显示
 
@@ -548,6 +549,7 @@ namespace LedControlSystem
 
         private void elementEditorWidth_ValueChanged(object sender, System.EventArgs e)
 		{
+			if (isLoadParam) return;
 			NumericUpDown ud =(NumericUpDown ) sender ;
 			nowElement.RecWidth =(System.Int32) ud.Value ;
 			UpdateParam(LedControl.LedContentEventType.UpdateFontSet,this);//通知主设置页面更新当前页显示
@@ -556,6 +558,7 @@ namespace LedControlSystem
 
 		private void elementEditorHeigth_ValueChanged(object sender, System.EventArgs e)
 		{
+			if (isLoadParam) return;
 			NumericUpDown ud =(NumericUpDown ) sender ;
 			nowElement.RecHeigth =(System.Int32) ud.Value ;
 			UpdateParam(LedControl.LedContentEventType.UpdateFontSet,this);//通知主设置页面更新当前页显示
