@@ -251,14 +251,16 @@ namespace LedControlSystem
                 // The socket is bound to port 28888 on one local address, so each broadcast
                 // carries that address as its source. A new socket per address keeps the
                 // interfaces separate.
-                UdpClient u = new UdpClient(new IPEndPoint(ip, 28888));
-                u.Connect(remoteEnd);
-                
-                byte[] data = AddMac(FindDeviceData);
+                using (UdpClient u = new UdpClient(new IPEndPoint(ip, 28888)))
+                {
+                    u.Connect(remoteEnd);
 
-                u.Send(data,data.Length);
-               
-                u.Close();
+                    byte[] data = AddMac(FindDeviceData);
+
+                    u.Send(data,data.Length);
+
+                    u.Close();
+                }
                 
             }
             catch
@@ -290,7 +292,7 @@ namespace LedControlSystem
 
                         // The sum of two bytes is at most 510, so shifting by 8 yields only 0 or
                         // 1. 0x80 + 0x90 = 0x110 gives 1.
-                        int type = (data[2] + data[3]) >> 8;
+                        int type = (retData[2] + retData[3]) >> 8;
                         
                         byte[] paramData = LedCommunication.LedProtocol.GetParamData(type);
                         cb.sendData = paramData;
