@@ -37,7 +37,7 @@ namespace SerialportFunction
             {
                 // End is a single bit (0x80). The property is true whenever that bit is set,
                 // whatever other flags are present.
-                return (((int)State & (int)PortStateType.End) ==(int)PortStateType.End)? true: false;
+                return (State & PortStateType.End) == PortStateType.End;
             }
         }
         private volatile int frameSum;
@@ -190,8 +190,7 @@ namespace SerialportFunction
                 SerialData.SendList = bytelist;
                 SerialData.WaitList = ((SerialPortData)sd).WaitList;
                 SerialData.ReceiveList = ((SerialPortData)sd).ReceiveList;
-                Thread SendDataThread = new Thread(new ThreadStart(SendBytesList));
-                SendDataThread.Start();
+                new Thread(new ThreadStart(SendBytesList)).Start();
                 // Same idle timeout as SendData. Going stays set once a frame is written, so in
                 // practice the loop ends on an Interrupt flag.
                 for (int cnt = 1; cnt < 1100; cnt++)    // 等待发送结束
@@ -206,8 +205,6 @@ namespace SerialportFunction
         }
         private void SendBytesList()
         {
-            int seat = SerialData.SendList.Count;
-
             while (SerialData.SendList.Count > 0 && (SendState.State & PortStateType.Interrupt) == 0)
             {
                 SerialPort port = new SerialPort(ComParam.name, ComParam.baud, ComParam.parity);
@@ -218,12 +215,10 @@ namespace SerialportFunction
                     port.ReadBufferSize = 5120;
                     port.Open();
                     byte[] bytesWrite = SerialData.SendList[0];
-                    int nn = SerialData.SendList[0].Length;
-                    port.Write(bytesWrite, 0, nn);
+                    port.Write(bytesWrite, 0, bytesWrite.Length);
                     SendState.State |= PortStateType.Going;
 
                     int WaitTime = SerialData.WaitList[0];
-                    AutoResetEvent autoRest = new AutoResetEvent(false);
                     // 读数据
                     ArrayList list = new ArrayList();
                     int sumLength = 0;
@@ -311,14 +306,14 @@ namespace SerialportFunction
                     // Exits once all frames are acknowledged (Succeed, unless an Error cleared the
                     // list) or any Interrupt flag (Error, Timeout, Succeed, End, Nonentity) is set.
                     // Otherwise the next frame is sent on a freshly opened port.
-                    if (SerialData.SendList.Count == 0 || (int)(SendState.State & PortStateType.Interrupt) != 0)
+                    if (SerialData.SendList.Count == 0 || (SendState.State & PortStateType.Interrupt) != 0)
                     {
                         if (SerialData.SendList.Count == 0 && (SendState.State & PortStateType.Error) == 0)
                             SendState.State |= PortStateType.Succeed;
                         return;
                     }
                 }
-                catch (Exception n) { string m = n.Message; }
+                catch { }
             }
             // Reached only if the while condition fails without the early return. That happens
             // when SendList is already empty on entry.
