@@ -62,11 +62,11 @@ namespace Tests
         {
             using (formMain main = new formMain())
                 Assert.Equal(new[] { "formGPRSAdmin" }, Modal(() => Click(main, "gprsToolStripMenuItem_Click")));
-            Assert.True(GprsAdministrator.Entity_IsSupper);
+            Assert.True(GprsAdministrator.Entity_IsSuper);
             Assert.NotNull(GprsAdministrator.API_GetAdminList());
             Assert.False(GprsAdministrator.API_AdminLogin("sa", "wrong"));
             Assert.Equal("用户名或密码错误", GprsAdministrator.Message);
-            Assert.False(GprsAdministrator.Entity_IsSupper);
+            Assert.False(GprsAdministrator.Entity_IsSuper);
             Assert.Null(GprsAdministrator.API_GetAdminList());
             Assert.Equal("请先登录", GprsAdministrator.Message);
         }
@@ -120,7 +120,7 @@ namespace Tests
                 string user = GprsAdministrator.lastUsername, code = New("D");
                 Assert.Equal("ID:" + GprsAdministrator.lastuserid + ",UserName:" + user + ",Password:" + GprsAdministrator.lastPassword, shown.Single());
                 Assert.True(GprsAdministrator.API_ImportDevice(code, GprsAdministrator.lastuserid, "ZH-G0"));
-                Assert.True(GprsAdministrator.API_AdminBindDeviceToUser(GprsAdministrator.lastuserid, GprsAdministrator.laseDeviceID));
+                Assert.True(GprsAdministrator.API_AdminBindDeviceToUser(GprsAdministrator.lastuserid, GprsAdministrator.lastDeviceID));
                 Click(form, "refreshUserListToolStripMenuItem_Click");
                 Row(Get<DataGridView>(form, "dataGridView_User"), user);
                 List<string> codes = null, typed = null;
@@ -155,7 +155,7 @@ namespace Tests
                 Get<ComboBox>(form, "comboBox_DeviceModel").SelectedIndex = 1;
                 Click(form, "button_ImportDevice_Click");
                 string device = Get<TextBox>(form, "textBox_DeviceID").Text;
-                Assert.Equal(GprsAdministrator.laseDeviceID, device);
+                Assert.Equal(GprsAdministrator.lastDeviceID, device);
                 Assert.True(Get<Button>(form, "button_BindDevice").Enabled);
                 Click(form, "button_BindDevice_Click");
                 Assert.True(Get<Button>(form, "button4_Print").Enabled);
@@ -176,7 +176,7 @@ namespace Tests
             Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
             Assert.True(GprsAdministrator.API_CreateAdmin(name, "old", "", "", ""));
             Assert.True(GprsAdministrator.API_AdminLogin(name, "old"));
-            Assert.False(GprsAdministrator.Entity_IsSupper);
+            Assert.False(GprsAdministrator.Entity_IsSuper);
             Assert.Equal(new[] { "formGPRS_ChangePassword", "两次输入的新密码不一致", "原密码错误", "密码修改成功" },
                 Modal(() => Click(new formGPRSAdmin(), "changeMyOwnPasswordToolStripMenuItem_Click_1"), f =>
                 {
@@ -214,10 +214,10 @@ namespace Tests
             Assert.True(GprsAdministrator.API_AdminLogin("sa", "gprs"));
             Assert.True(GprsAdministrator.API_CreateUser());
             Assert.True(GprsAdministrator.API_ImportDevice(New("D"), GprsAdministrator.lastuserid, "ZH-G0"));
-            Assert.True(GprsAdministrator.API_AdminBindDeviceToUser(GprsAdministrator.lastuserid, GprsAdministrator.laseDeviceID));
+            Assert.True(GprsAdministrator.API_AdminBindDeviceToUser(GprsAdministrator.lastuserid, GprsAdministrator.lastDeviceID));
             formGPRSAdmin form = new formGPRSAdmin();
             Enter(form, "textBox_UserID", GprsAdministrator.lastuserid);
-            Enter(form, "textBox_DeviceID", GprsAdministrator.laseDeviceID);
+            Enter(form, "textBox_DeviceID", GprsAdministrator.lastDeviceID);
             Click(form, "unbindToolStripMenuItem_Click");
             Assert.Empty(GprsAdministrator.API_GetUserDeviceList(GprsAdministrator.lastUsername));
         }

@@ -40,7 +40,7 @@ namespace Tests
         {
             LedContentElement el = new LedContentElement();
             ContentElementEditor editor = Editor(el);
-            foreach (string b in new[] { "bloodElementEditorbutton1", "italicElementEditorbutton2", "underlineElementEditorbutton3", "strickeoutElementEditorbutton4" })
+            foreach (string b in new[] { "boldElementEditorbutton1", "italicElementEditorbutton2", "underlineElementEditorbutton3", "strickeoutElementEditorbutton4" })
                 Click(editor, b + "_Click");
             Assert.True(el.Font_Bold && el.Font_Italic && el.Font_Underline && el.Font_Strikeout);
             Assert.Equal(Color.LightBlue, Get<Button>(editor, "italicElementEditorbutton2").BackColor);

@@ -45,7 +45,7 @@ namespace LedControlSystem
 		private System.Windows.Forms.Button strickeoutElementEditorbutton4;
 		private System.Windows.Forms.Button underlineElementEditorbutton3;
 		private System.Windows.Forms.Button italicElementEditorbutton2;
-		private System.Windows.Forms.Button bloodElementEditorbutton1;
+		private System.Windows.Forms.Button boldElementEditorbutton1;
 		private System.Windows.Forms.ComboBox sizeElementEditorboBox2;
 		private System.Windows.Forms.Label elementEditoralbel2;
 		private System.Windows.Forms.ComboBox fontelEmentEditorcomboBox1;
@@ -166,9 +166,9 @@ namespace LedControlSystem
 			else
 				italicElementEditorbutton2.BackColor=this.BackColor;
 			if(nowElement.Font_Bold)
-				bloodElementEditorbutton1.BackColor=System.Drawing.Color.LightBlue;
+				boldElementEditorbutton1.BackColor=System.Drawing.Color.LightBlue;
 			else
-				bloodElementEditorbutton1.BackColor=this.BackColor;
+				boldElementEditorbutton1.BackColor=this.BackColor;
 			if(nowElement.Font_Underline)
 				underlineElementEditorbutton3.BackColor=System.Drawing.Color.LightBlue;
 			else
@@ -298,7 +298,6 @@ namespace LedControlSystem
 		/// </summary>
 		private void elementEditorcomboBox3_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
-			Graphics graphics =e.Graphics ;
 			Rectangle obj;
 			obj=e.Bounds ;
 			System.Windows.Forms.ComboBox comObj =(System.Windows.Forms.ComboBox)sender;
@@ -323,18 +322,18 @@ namespace LedControlSystem
 
 		}
 
-		private void bloodElementEditorbutton1_Click(object sender, System.EventArgs e)
+		private void boldElementEditorbutton1_Click(object sender, System.EventArgs e)
 		{
 			if(nowElement.Font_Bold==true)
 			{
 				nowElement.Font_Bold=false;
-				bloodElementEditorbutton1.BackColor=this.BackColor;
+				boldElementEditorbutton1.BackColor=this.BackColor;
 			
 			}
 			else
 			{
 				nowElement.Font_Bold=true;
-				bloodElementEditorbutton1.BackColor=System.Drawing.Color.LightBlue;		
+				boldElementEditorbutton1.BackColor=System.Drawing.Color.LightBlue;		
 			}
 			UpdateParam(LedControl.LedContentEventType.UpdateFontSet,this);//通知主设置页面更新当前页显示
 		}
@@ -422,12 +421,12 @@ namespace LedControlSystem
 				InstalledFontCollection ifc = new InstalledFontCollection(); 				
 				foreach (FontFamily ff in ifc.Families)
 				{
-					fontelEmentEditorcomboBox1.Items.Add(ff.Name.ToString());
+					fontelEmentEditorcomboBox1.Items.Add(ff.Name);
 					// Families whose first character is a CJK ideograph get an extra "@" entry,
 					// the Windows vertical-writing form of that face.
-					if(System.Text.RegularExpressions.Regex.IsMatch(ff.Name[0].ToString(),"[\u4e00-\u9fa5]+$") && ff.Name.ToString() != "宋体-PUA")
+					if(System.Text.RegularExpressions.Regex.IsMatch(ff.Name[0].ToString(),"[\u4e00-\u9fa5]+$") && ff.Name != "宋体-PUA")
 					{
-						fontelEmentEditorcomboBox1.Items.Add("@"+ff.Name.ToString());// 对应 外接LED特殊字体 问题迫不得已
+						fontelEmentEditorcomboBox1.Items.Add("@"+ff.Name);// 对应 外接LED特殊字体 问题迫不得已
 
 					}
 				}				
@@ -605,7 +604,7 @@ namespace LedControlSystem
 			this.strickeoutElementEditorbutton4 = new System.Windows.Forms.Button();
 			this.underlineElementEditorbutton3 = new System.Windows.Forms.Button();
 			this.italicElementEditorbutton2 = new System.Windows.Forms.Button();
-			this.bloodElementEditorbutton1 = new System.Windows.Forms.Button();
+			this.boldElementEditorbutton1 = new System.Windows.Forms.Button();
 			this.sizeElementEditorboBox2 = new System.Windows.Forms.ComboBox();
 			this.elementEditoralbel2 = new System.Windows.Forms.Label();
 			this.fontelEmentEditorcomboBox1 = new System.Windows.Forms.ComboBox();
@@ -692,16 +691,16 @@ namespace LedControlSystem
 			this.italicElementEditorbutton2.UseVisualStyleBackColor = true;
 			this.italicElementEditorbutton2.Click += new System.EventHandler(this.italicElementEditorbutton2_Click);
 			// 
-			// bloodElementEditorbutton1
+			// boldElementEditorbutton1
 			// 
-			this.bloodElementEditorbutton1.Font = new System.Drawing.Font("宋体", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-			this.bloodElementEditorbutton1.Location = new System.Drawing.Point(208, 29);
-			this.bloodElementEditorbutton1.Name = "bloodElementEditorbutton1";
-			this.bloodElementEditorbutton1.Size = new System.Drawing.Size(22, 23);
-			this.bloodElementEditorbutton1.TabIndex = 13;
-			this.bloodElementEditorbutton1.Text = "B";
-			this.bloodElementEditorbutton1.UseVisualStyleBackColor = true;
-			this.bloodElementEditorbutton1.Click += new System.EventHandler(this.bloodElementEditorbutton1_Click);
+			this.boldElementEditorbutton1.Font = new System.Drawing.Font("宋体", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+			this.boldElementEditorbutton1.Location = new System.Drawing.Point(208, 29);
+			this.boldElementEditorbutton1.Name = "boldElementEditorbutton1";
+			this.boldElementEditorbutton1.Size = new System.Drawing.Size(22, 23);
+			this.boldElementEditorbutton1.TabIndex = 13;
+			this.boldElementEditorbutton1.Text = "B";
+			this.boldElementEditorbutton1.UseVisualStyleBackColor = true;
+			this.boldElementEditorbutton1.Click += new System.EventHandler(this.boldElementEditorbutton1_Click);
 			// 
 			// sizeElementEditorboBox2
 			// 
@@ -919,7 +918,7 @@ namespace LedControlSystem
 			this.Controls.Add(this.strickeoutElementEditorbutton4);
 			this.Controls.Add(this.underlineElementEditorbutton3);
 			this.Controls.Add(this.italicElementEditorbutton2);
-			this.Controls.Add(this.bloodElementEditorbutton1);
+			this.Controls.Add(this.boldElementEditorbutton1);
 			this.Controls.Add(this.sizeElementEditorboBox2);
 			this.Controls.Add(this.elementEditoralbel2);
 			this.Controls.Add(this.fontelEmentEditorcomboBox1);

@@ -16,12 +16,12 @@ namespace LedControlSystem
     /// </summary>
     public static class GprsAdministrator
     {
-        public static bool Entity_IsSupper;
+        public static bool Entity_IsSuper;
 
         public static string Message = "";
 
         // What API_CreateUser and API_ImportDevice answered last.
-        public static string lastuserid, lastUsername, lastPassword, laseDeviceID;
+        public static string lastuserid, lastUsername, lastPassword, lastDeviceID;
 
         private static string token = "";
 
@@ -53,7 +53,7 @@ namespace LedControlSystem
         {
             JToken answer = Post("admin/login", new { username = name, password });
             token = answer == null ? "" : (string)answer["token"];
-            Entity_IsSupper = answer != null && (bool)answer["isSuper"];
+            Entity_IsSuper = answer != null && (bool)answer["isSuper"];
             return answer != null;
         }
 
@@ -107,7 +107,7 @@ namespace LedControlSystem
         {
             JToken device = Post("device/import", new { deviceCode, userId, model });
             if (device == null) return false;
-            laseDeviceID = (string)device["id"];
+            lastDeviceID = (string)device["id"];
             return true;
         }
 

@@ -55,7 +55,7 @@ namespace LedControlSystem
         }
         void comboBox1_SelectedValueChanged(object sender, EventArgs e)
         {
-            UpdateParam((MovieBackgroundParamType)ParamType,this, this.textBox_Name.Text,getOptionValue(),this.paramIndex);
+            UpdateParam(ParamType,this, this.textBox_Name.Text,getOptionValue(),this.paramIndex);
         }
 
         private string getOptionValue()
@@ -98,7 +98,7 @@ namespace LedControlSystem
             {
                 return;
             }
-            UpdateParam((MovieBackgroundParamType)ParamType, this, this.textBox_Name.Text, this.textBox_Value.Text, this.paramIndex);
+            UpdateParam(ParamType, this, this.textBox_Name.Text, this.textBox_Value.Text, this.paramIndex);
         }
 
         void textBox_Value_MouseClick(object sender, MouseEventArgs e)
@@ -113,7 +113,7 @@ namespace LedControlSystem
 
         private void pictureBox_Button_Click(object sender, EventArgs e)
         {
-            this.UpdateParam((MovieBackgroundParamType)this.ParamType, this, this.textBox_Name.Text, this.textBox_Value.Text, this.paramIndex);
+            this.UpdateParam(this.ParamType, this, this.textBox_Name.Text, this.textBox_Value.Text, this.paramIndex);
         }
     }
 }

@@ -173,7 +173,7 @@ namespace LedControlSystem
                             GUIDPtr = Marshal.AllocHGlobal(Marshal.SizeOf(InterfaceGuid));
                             Marshal.StructureToPtr(InterfaceGuid, GUIDPtr, false);
 
-                            nRet = (int)WlanV3.WlanConnect((uint)(IntPtr)clientHandle, GUIDPtr, ConnPtr, IntPtr.Zero);
+                            nRet = (int)WlanV3.WlanConnect((uint)clientHandle, GUIDPtr, ConnPtr, IntPtr.Zero);
                             Marshal.DestroyStructure(ConnPtr, typeof(WlanV3.WlanConnectionParameters));
                             Marshal.FreeHGlobal(ConnPtr);
                             Marshal.FreeHGlobal(GUIDPtr);
@@ -237,7 +237,7 @@ namespace LedControlSystem
                             GUIDPtr = Marshal.AllocHGlobal(Marshal.SizeOf(InterfaceGuid));
                             Marshal.StructureToPtr(InterfaceGuid, GUIDPtr, false);
 
-                            nRet = (int)WlanV3.WlanConnect((uint)(IntPtr)clientHandle, GUIDPtr, ConnPtr, System.IntPtr.Zero);
+                            nRet = (int)WlanV3.WlanConnect((uint)clientHandle, GUIDPtr, ConnPtr, System.IntPtr.Zero);
                             Marshal.DestroyStructure(ConnPtr, typeof(WlanV3.WlanConnectionParameters));
                             Marshal.FreeHGlobal(ConnPtr);
                             Marshal.FreeHGlobal(GUIDPtr);

@@ -40,7 +40,7 @@ namespace LedControlSystem
         {
             this.Icon = LedControlSystem.Properties.Resources.Icon1;
             // The administrator tab is offered only to a super administrator.
-            if (GprsAdministrator.Entity_IsSupper)
+            if (GprsAdministrator.Entity_IsSuper)
             {
                 tab_Admin.Show();
             }
@@ -198,7 +198,7 @@ namespace LedControlSystem
             if (GprsAdministrator.API_ImportDevice(this.textBox_DeviceCode.Text.Trim(),
                 this.textBox_UserID.Text, this.comboBox_DeviceModel.Text.Trim()))
             {
-                textBox_DeviceID.Text = GprsAdministrator.laseDeviceID;
+                textBox_DeviceID.Text = GprsAdministrator.lastDeviceID;
                 button_ImportDevice.Enabled = false;
                 button_BindDevice.Enabled = true;
                 button_BindDevice.Focus();
