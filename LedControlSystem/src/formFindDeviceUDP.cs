@@ -28,7 +28,7 @@ namespace LedControlSystem
         /// </summary>
         private static byte[] FindDeviceMacData = { 0xff, 0xff, 0xff, 0xff, 0xff, 0xff };
 
-        public System.Net.IPEndPoint remoteEnd = new System.Net.IPEndPoint(System.Net.IPAddress.Broadcast, 58258);
+        public System.Net.IPEndPoint remoteEnd = new System.Net.IPEndPoint(System.Net.IPAddress.Broadcast, LedCommUDP.CardPort);
 
         private IList<UDPSourceData> UDPSourceDataList = new List<UDPSourceData>(); 
 
