@@ -242,12 +242,11 @@ namespace LedControlSystem
             return macAddbyte;
         }
 
-        private void FindUDPByIP(object p1)
+        private void FindUDPByIP(IPAddress ip)
         {
             try
             {
                
-                IPAddress ip = (IPAddress)p1;
                 // The socket is bound to port 28888 on one local address, so each broadcast
                 // carries that address as its source. A new socket per address keeps the
                 // interfaces separate.
