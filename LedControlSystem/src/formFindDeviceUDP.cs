@@ -527,7 +527,7 @@ namespace LedControlSystem
                 return; 
             }
             byte[] ipOld = new byte[] { pData[pData.Length - 4], pData[pData.Length - 3], pData[pData.Length - 2], pData[pData.Length - 1] };
-            ipOld = IsLocalIP(ipOld);
+            ipOld = BroadcastIfLocalIP(ipOld);
             
             pData[pData.Length - 4] = ipOld[0]; 
             pData[pData.Length - 3] = ipOld[1];
@@ -561,7 +561,7 @@ namespace LedControlSystem
 
         }
 
-        private byte[] IsLocalIP(byte[] pData)
+        private byte[] BroadcastIfLocalIP(byte[] pData)
         {
             IPAddress[] list = Dns.GetHostAddresses(Dns.GetHostName());
             foreach (IPAddress ip in list)
