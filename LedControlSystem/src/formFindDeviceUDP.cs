@@ -418,13 +418,13 @@ namespace LedControlSystem
                     // ticks. Each new source costs a 100 ms pause on the UI thread.
                     UDPSourceDataList[i].Done = true;
                     
-                    SendReadVersion(UDPSourceDataList[i].Data);
+                    AddPanelFromSourceData(UDPSourceDataList[i].Data);
                     Thread.Sleep(100);
                 }
             }
         }
 
-        private void SendReadVersion(byte[] pData)
+        private void AddPanelFromSourceData(byte[] pData)
         {
             try 
             {
