@@ -71,8 +71,7 @@ namespace LedControlSystem
                 MessageBox.Show(formMain.ML.GetStr("Net_NewMacisNewMac"));
                 return;
             }
-            byte[] macbytes = LedCommUDP.getmacBytes(this.panel.MacNew);
-            byte[] pData_Cmds = LedProtocol.GetDataByCmdAndData(this.panel.Address, LedCmdType.SET_MACADDR, 0, macbytes);
+            byte[] pData_Cmds = LedProtocol.GetDataByCmdAndData(this.panel.Address, LedCmdType.SET_MACADDR, 0, LedCommUDP.getmacBytes(this.panel.MacNew));
             CommBase recSend = formSendData.GetSenderByPanel(this.panel, true);
             recSend.SendDataList = new List<byte[]>();
             recSend.SendDataList.Add(pData_Cmds);
