@@ -293,8 +293,7 @@ namespace LedControlSystem
                         // 1. 0x80 + 0x90 = 0x110 gives 1.
                         int type = (retData[2] + retData[3]) >> 8;
                         
-                        byte[] paramData = LedCommunication.LedProtocol.GetParamData(type);
-                        cb.sendData = paramData;
+                        cb.sendData = LedCommunication.LedProtocol.GetParamData(type);
                         cb.ExpectCmd = LedCmdType.ReadVersion;
                         cb.Send();
                         
@@ -474,8 +473,7 @@ namespace LedControlSystem
         {
             // Same rule as the serial path but with bytes 12 and 13. The result is 0 or 1.
             int type = (pData[12] + pData[13]) >> 8;
-            byte[] paramData = LedCommunication.LedProtocol.GetParamData(type);
-            return paramData;
+            return LedCommunication.LedProtocol.GetParamData(type);
         }
 
         private string GetMacBySourceData(byte[] pData)
