@@ -161,7 +161,7 @@ namespace LedControlSystem
                 }
 
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         private void FindUDP()
@@ -197,7 +197,7 @@ namespace LedControlSystem
                 }
                  
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         /// <summary>
