@@ -28,7 +28,7 @@ namespace LedControlSystem
         /// </summary>
         private static byte[] FindDeviceMacData = { 0xff, 0xff, 0xff, 0xff, 0xff, 0xff };
 
-        public System.Net.IPEndPoint remoteEnd = new System.Net.IPEndPoint(System.Net.IPAddress.Broadcast, 58258);
+        public System.Net.IPEndPoint remoteEnd = new System.Net.IPEndPoint(System.Net.IPAddress.Broadcast, LedCommUDP.CardPort);
 
         private IList<UDPSourceData> UDPSourceDataList = new List<UDPSourceData>(); 
 
@@ -161,7 +161,7 @@ namespace LedControlSystem
                 }
 
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         private void FindUDP()
@@ -197,7 +197,7 @@ namespace LedControlSystem
                 }
                  
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         /// <summary>
@@ -242,12 +242,11 @@ namespace LedControlSystem
             return macAddbyte;
         }
 
-        private void FindUDPByIP(object p1)
+        private void FindUDPByIP(IPAddress ip)
         {
             try
             {
                
-                IPAddress ip = (IPAddress)p1;
                 // The socket is bound to port 28888 on one local address, so each broadcast
                 // carries that address as its source. A new socket per address keeps the
                 // interfaces separate.
@@ -294,8 +293,7 @@ namespace LedControlSystem
                         // 1. 0x80 + 0x90 = 0x110 gives 1.
                         int type = (retData[2] + retData[3]) >> 8;
                         
-                        byte[] paramData = LedCommunication.LedProtocol.GetParamData(type);
-                        cb.sendData = paramData;
+                        cb.sendData = LedCommunication.LedProtocol.GetParamData(type);
                         cb.ExpectCmd = LedCmdType.ReadVersion;
                         cb.Send();
                         
@@ -419,13 +417,13 @@ namespace LedControlSystem
                     // ticks. Each new source costs a 100 ms pause on the UI thread.
                     UDPSourceDataList[i].Done = true;
                     
-                    SendReadVersion(UDPSourceDataList[i].Data);
+                    AddPanelFromSourceData(UDPSourceDataList[i].Data);
                     Thread.Sleep(100);
                 }
             }
         }
 
-        private void SendReadVersion(byte[] pData)
+        private void AddPanelFromSourceData(byte[] pData)
         {
             try 
             {
@@ -475,8 +473,7 @@ namespace LedControlSystem
         {
             // Same rule as the serial path but with bytes 12 and 13. The result is 0 or 1.
             int type = (pData[12] + pData[13]) >> 8;
-            byte[] paramData = LedCommunication.LedProtocol.GetParamData(type);
-            return paramData;
+            return LedCommunication.LedProtocol.GetParamData(type);
         }
 
         private string GetMacBySourceData(byte[] pData)
@@ -528,7 +525,7 @@ namespace LedControlSystem
                 return; 
             }
             byte[] ipOld = new byte[] { pData[pData.Length - 4], pData[pData.Length - 3], pData[pData.Length - 2], pData[pData.Length - 1] };
-            ipOld = IsLocalIP(ipOld);
+            ipOld = BroadcastIfLocalIP(ipOld);
             
             pData[pData.Length - 4] = ipOld[0]; 
             pData[pData.Length - 3] = ipOld[1];
@@ -562,7 +559,7 @@ namespace LedControlSystem
 
         }
 
-        private byte[] IsLocalIP(byte[] pData)
+        private byte[] BroadcastIfLocalIP(byte[] pData)
         {
             IPAddress[] list = Dns.GetHostAddresses(Dns.GetHostName());
             foreach (IPAddress ip in list)
