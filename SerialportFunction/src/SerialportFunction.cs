@@ -558,7 +558,7 @@ namespace SerialportFunction
                 sp.Close();
                 CommData.PortInfo.State |= CommPortState.Usable;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 CommData.PortInfo.State |= CommPortState.Error;
             }
