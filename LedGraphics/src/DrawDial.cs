@@ -151,15 +151,12 @@ namespace LedGraphics
         public static void DrawScale(ScaleType typ, SizeF siz, Color col, Graphics g)
         {
             //画图模式
-            Graphics graph = g;
-
-            //画图模式
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
             //图像插值方式
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
 
             // This clears the whole image, so anything drawn before the scale is lost.
-            graph.Clear(Color.Black);
+            g.Clear(Color.Black);
 
             SolidBrush b = new SolidBrush(col);
             double ary, len;
@@ -182,7 +179,7 @@ namespace LedGraphics
                 // len 29.3, so the second marks are 1px squares.
                 len = siz.Width / 2d - abs;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
+                g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                 // Six degrees per step; i%5 skips the 12 hour positions, leaving 48 second marks.
                 // i=0 lands straight below the centre; the ring is symmetric, so direction does
                 // not matter.
@@ -193,11 +190,11 @@ namespace LedGraphics
                     {
                         rect = new Rectangle((int)(len * Math.Sin(i * ary) + 0.5),
                                              (int)(len * Math.Cos(i * ary) + 0.5), (int)sec, (int)sec);
-                        if (circleMode) graph.FillEllipse(b, rect);
-                        else graph.FillRectangle(b, rect);
+                        if (circleMode) g.FillEllipse(b, rect);
+                        else g.FillRectangle(b, rect);
                     }
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
+                g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
@@ -209,7 +206,7 @@ namespace LedGraphics
                 o = (float)(hour / 2f + 0.5f);
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d - hour;
                 for (int i = 0; i < 12; i++)
@@ -228,10 +225,10 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     rect = new Rectangle(x, y, (int)hour, (int)hour);
-                    if (circleMode) graph.FillEllipse(b, rect);
-                    else graph.FillRectangle(b, rect);
+                    if (circleMode) g.FillEllipse(b, rect);
+                    else g.FillRectangle(b, rect);
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
 
             //0369强调
@@ -241,7 +238,7 @@ namespace LedGraphics
                 o = (float)(abs / 2f);
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI / 2;
                 len = siz.Width / 2d - hour;
                 for (int i = 0; i < 12; i++)
@@ -258,10 +255,10 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     rect = new Rectangle(x, y, (int)abs, (int)abs);
-                    if (circleMode) graph.FillEllipse(b, rect);
-                    else graph.FillRectangle(b, rect);
+                    if (circleMode) g.FillEllipse(b, rect);
+                    else g.FillRectangle(b, rect);
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
             b.Dispose();
         }
@@ -279,16 +276,13 @@ namespace LedGraphics
             int SecondDiameter,int HourDiameter,int ScaleReinforce,int Scal0369)
         {
             //画图模式
-            Graphics graph = g;
-
-            //画图模式
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
             //图像插值方式
             //显示出来的图像质量会比较低，需细微的差别时多数选用此参数     
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
 
             // This clears the whole image, so the scale must be drawn before any hand.
-            graph.Clear(Color.Black);      
+            g.Clear(Color.Black);      
 
             Pen p;
             SolidBrush b = new SolidBrush(col);
@@ -336,20 +330,20 @@ namespace LedGraphics
                     // negative ScaleReinforce pulls the ring inward.
                     len = siz.Width / 2d;
                     // 坐标移动
-                    graph.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
+                    g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                     ary = Math.PI * 2 / 12 / 5;
                     p = new Pen(b, sec);
                     for (int i = 0; i < 60; i++)
                     {
                         if (i % 5 != 0)
                         {
-                            graph.FillRectangle(b,
+                            g.FillRectangle(b,
                                 new Rectangle((int)(((len+ScaleReinforce) * Math.Sin(i * ary) + 0.5)), 
                                               (int)(((len+ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                         }
                     }
                     p.Dispose();
-                    graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
+                    g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
                 }
 
                 //hour--------------------------------------------------
@@ -359,7 +353,7 @@ namespace LedGraphics
                     o = (float)(hour / 2f + 0.5f);
                     if (o < 1) o = 1;
                     // 坐标移动
-                    graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                    g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                     ary = Math.PI * 2 / 12;
                     len = siz.Width / 2d;
                     for (int i = 0; i < 12; i++)
@@ -383,9 +377,9 @@ namespace LedGraphics
                             y = y + 1;
                         }
                         //===========================视觉修正必要な場合                    
-                        graph.FillRectangle(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
+                        g.FillRectangle(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
                     }
-                    graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                    g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
                 }
                 //0369强调
                 if (abs > hour)
@@ -394,7 +388,7 @@ namespace LedGraphics
                     o = (float)(abs / 2f);
                     if (o < 1) o = 1;
                     // 坐标移动
-                    graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                    g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                     // Only the hour positions 0, 3, 6 and 9 (below, right, above and left of the
                     // centre), each once, with the same nudges as their hour marks.
                     ary = Math.PI * 2 / 12;
@@ -414,9 +408,9 @@ namespace LedGraphics
                             y = y + 1;
                         }
                         //===========================视觉修正必要な場合                    
-                        graph.FillRectangle(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
+                        g.FillRectangle(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
                     }
-                    graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                    g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
                 }
 
                 b.Dispose();
@@ -428,20 +422,20 @@ namespace LedGraphics
             {
                 len = siz.Width / 2d;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
+                g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                 ary = Math.PI * 2 / 12 / 5;
                 p = new Pen(b, sec);
                 for (int i = 0; i < 60; i++)
                 {
                     if (i % 5 != 0)
                     {
-                        graph.FillEllipse(b,
+                        g.FillEllipse(b,
                             new Rectangle((int)(((len + ScaleReinforce) * Math.Sin(i * ary) + 0.5)),
                                           (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                     }
                 }
                 p.Dispose();
-                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
+                g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
@@ -451,7 +445,7 @@ namespace LedGraphics
                 o = (float)(hour / 2f + 0.5f);
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d;
                 for (int i = 0; i < 12; i++)
@@ -469,9 +463,9 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     //===========================视觉修正必要な場合                    
-                    graph.FillEllipse(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
+                    g.FillEllipse(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
             //0369强调
             if (abs > hour)
@@ -480,7 +474,7 @@ namespace LedGraphics
                 o = (float)(abs / 2f);
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d;
                 for (int i = 0; i < 12; i += 3)
@@ -498,9 +492,9 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     //===========================视觉修正必要な場合                    
-                    graph.FillEllipse(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
+                    g.FillEllipse(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
             b.Dispose();
         }
