@@ -544,14 +544,13 @@ namespace LedGraphics
         {
             // The incoming arc is clockwise from twelve. Subtracting a quarter turn maps it to the
             // angle where 0 points right, so its cos and sin give screen x and y with y downward.
-            Graphics graph = g;
             //原角度补正(-90도)
             arc -= Math.PI / 2;
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
             //图像插值方式
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
             // 坐标移动
-            graph.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
+            g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
 
             Pen p;
             SolidBrush b = new SolidBrush(col);
@@ -602,9 +601,9 @@ namespace LedGraphics
                         // translate came first. It must be undone before the translate is
                         // reversed.
                         arc += Math.PI / 2;
-                        graph.RotateTransform((float)(arc *180 / Math.PI));
-                        graph.FillPolygon(b, pp);
-                        graph.RotateTransform((float)((0 - arc) * 180 / Math.PI));
+                        g.RotateTransform((float)(arc *180 / Math.PI));
+                        g.FillPolygon(b, pp);
+                        g.RotateTransform((float)((0 - arc) * 180 / Math.PI));
                     }
                     break;
                 case HandType.Line:
@@ -616,7 +615,7 @@ namespace LedGraphics
                         // The line runs from the tip to the centre with width rdowm; all four
                         // types in this group look the same.
                         p = new Pen(b, bold);
-                        graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),            
+                        g.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),            
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
                         p.Dispose();
                     }
@@ -624,7 +623,7 @@ namespace LedGraphics
             }
 
             // 坐标回归原位
-            graph.TranslateTransform(-siz.Width / 2f,- siz.Height / 2f);
+            g.TranslateTransform(-siz.Width / 2f,- siz.Height / 2f);
             b.Dispose();
         }
 
@@ -641,14 +640,13 @@ namespace LedGraphics
         {
             //原角度补正(-90도)
             arc -= Math.PI / 2;
-            Graphics graph = g;
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
             Pen p;
             SolidBrush b = new SolidBrush(col);
 
             // 坐标移动
-            graph.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
+            g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
             double ry, len;
             float sec = (float)((float)siz.Width / 30f + 0.5);
             float sec2 = sec / 2f;
@@ -684,9 +682,9 @@ namespace LedGraphics
                                            new Point(0,(int)(0 - len3)), 
                                            new Point((int)(0 - bold/2),0)};
                         arc += Math.PI / 2;
-                        graph.RotateTransform((float)(arc *180 / Math.PI));
-                        graph.FillPolygon(b, pp);
-                        graph.RotateTransform((float)((0 - arc) * 180 / Math.PI));
+                        g.RotateTransform((float)(arc *180 / Math.PI));
+                        g.FillPolygon(b, pp);
+                        g.RotateTransform((float)((0 - arc) * 180 / Math.PI));
                     }
                     break;
                 case HandType.Line:
@@ -696,14 +694,14 @@ namespace LedGraphics
                     if (bold > 1f)
                     {
                         p = new Pen(b, bold);
-                        graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),
+                        g.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
                         p.Dispose();
                     }
                     break;
             }
             // 坐标回归原位
-            graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            g.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
             b.Dispose();
         }
 
@@ -720,14 +718,13 @@ namespace LedGraphics
         {
             //原角度补正(-90도)
             arc -= Math.PI / 2;
-            Graphics graph = g;
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
             Pen p;
             SolidBrush b = new SolidBrush(col);
 
             // 坐标移动
-            graph.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
+            g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
 
             switch (typ)
             {
@@ -760,7 +757,7 @@ namespace LedGraphics
                     if (sec2 > 1)
                     {
                         p = new Pen(b, sec2);
-                        graph.DrawLine(p, new Point((int)(len1 * Math.Cos(arc)),
+                        g.DrawLine(p, new Point((int)(len1 * Math.Cos(arc)),
                             (int)(len1 * Math.Sin(arc))), new Point(0, 0));
                         p.Dispose();
                     }
@@ -768,7 +765,7 @@ namespace LedGraphics
             }
 
             // 坐标回归原位
-            graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            g.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
             b.Dispose();
         }
     }
