@@ -563,15 +563,10 @@ namespace LedGraphics
             float rdowm = sec + 1;
             
             len = siz.Width / 2f - rdowm;
-            float len1 = (float)len;
             float len2 = (float)len - 2f;
             // At W of about 33 or less, sec2 is at most 0.8 and the hour hand takes the full len2
             // instead of the 0.618 share.
             float len3 = (float)(len2 * 0.618);
-            int h, m, s;
-            h = DateTime.Now.Hour;
-            m = DateTime.Now.Minute;
-            s = DateTime.Now.Second;
 
             //处理细时针
             if (sec2 <= 0.8) { len3 = len2; }
@@ -647,23 +642,16 @@ namespace LedGraphics
 
             // 坐标移动
             g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
-            double ry, len;
+            double len;
             float sec = (float)((float)siz.Width / 30f + 0.5);
-            float sec2 = sec / 2f;
             float rdowm = sec + 1;// 针有延長
             
             // The factor 0.93 keeps the minute hand shorter than the second hand. W=64 gives len
             // 26.38 and len3 24.38, the full length with no 0.618 cut.
             len = siz.Width / 2f - rdowm;
             len = len * 0.93;
-            float len1 = (float)len;
             float len2 = (float)len - 2f;
             float len3 = len2 ;
-            ry = Math.PI * 2 / (12 * 5); //1分钟
-            int h, m, s;
-            h = DateTime.Now.Hour;
-            m = DateTime.Now.Minute;
-            s = DateTime.Now.Second;
 
             //绘制粗细
             float bold = sec;
@@ -735,7 +723,7 @@ namespace LedGraphics
                 case HandType.Mode2:
                 case HandType.Mode3:
 
-                    double ry, len;
+                    double len;
                     // For W=64, width sec2 is 1.57 and length len1 is 28.37, the longest hand. At
                     // W 30 or less, sec2 is at most 1 and no hand is drawn. Every listed type
                     // draws the same line; a HandType outside the list draws nothing.
@@ -745,14 +733,6 @@ namespace LedGraphics
 
                     len = siz.Width / 2f - rdowm;
                     float len1 = (float)len;
-                    float len2 = (float)len - 2f;
-                    float len3 = (float)(len2 * 0.618);
-                    ry = Math.PI * 2 / (12 * 5); //1分钟
-
-                    int h, m, s;
-                    h = DateTime.Now.Hour;
-                    m = DateTime.Now.Minute;
-                    s = DateTime.Now.Second;
 
                     if (sec2 > 1)
                     {
