@@ -284,7 +284,6 @@ namespace LedGraphics
             // This clears the whole image, so the scale must be drawn before any hand.
             g.Clear(Color.Black);      
 
-            Pen p;
             SolidBrush b = new SolidBrush(col);
             double ary, len;
 
@@ -332,7 +331,6 @@ namespace LedGraphics
                     // 坐标移动
                     g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                     ary = Math.PI * 2 / 12 / 5;
-                    p = new Pen(b, sec);
                     for (int i = 0; i < 60; i++)
                     {
                         if (i % 5 != 0)
@@ -342,7 +340,6 @@ namespace LedGraphics
                                               (int)(((len+ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                         }
                     }
-                    p.Dispose();
                     g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
                 }
 
@@ -424,7 +421,6 @@ namespace LedGraphics
                 // 坐标移动
                 g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                 ary = Math.PI * 2 / 12 / 5;
-                p = new Pen(b, sec);
                 for (int i = 0; i < 60; i++)
                 {
                     if (i % 5 != 0)
@@ -434,7 +430,6 @@ namespace LedGraphics
                                           (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                     }
                 }
-                p.Dispose();
                 g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
