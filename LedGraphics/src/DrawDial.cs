@@ -163,7 +163,7 @@ namespace LedGraphics
             Rectangle rect;
 
             //hour
-            float hour = (float)((float)siz.Width / 20f + 0.5);
+            float hour = (float)(siz.Width / 20f + 0.5);
             //abs
             float abs = hour - 1f;
             //sec
@@ -203,7 +203,7 @@ namespace LedGraphics
                 float o;
                 // o is about half the mark, so the square sits roughly centred on the ring point;
                 // W=64 gives o 2.35 for a 3px mark. It never drops below 1.
-                o = (float)(hour / 2f + 0.5f);
+                o = hour / 2f + 0.5f;
                 if (o < 1) o = 1;
                 // 坐标移动
                 g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
@@ -235,7 +235,7 @@ namespace LedGraphics
             if (abs > hour)
             {
                 float o;
-                o = (float)(abs / 2f);
+                o = abs / 2f;
                 if (o < 1) o = 1;
                 // 坐标移动
                 g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
@@ -288,9 +288,9 @@ namespace LedGraphics
             double ary, len;
 
             //hour
-            float hour = (float)((float)siz.Width / 20f + 0.5f);
+            float hour = siz.Width / 20f + 0.5f;
             //sec
-            float sec = (float)(hour / 3f);
+            float sec = hour / 3f;
             //秒刻度
             if (SecondDiameter > 0) { sec = SecondDiameter; }                       
             //时刻度
@@ -298,7 +298,7 @@ namespace LedGraphics
             //abs
             float abs =  hour ;
             //0369强调
-            if (Scal0369 > 0) { abs = (float)(hour + Scal0369); }
+            if (Scal0369 > 0) { abs = hour + Scal0369; }
             
             // Defaults for W=64 with no overrides: hour 3.7, sec 1.23, abs 3.7, so no emphasis.
             // sec comes from the default hour before HourDiameter replaces it, so a custom hour
@@ -347,7 +347,7 @@ namespace LedGraphics
                 if (hour > 0f)
                 {
                     float o;
-                    o = (float)(hour / 2f + 0.5f);
+                    o = hour / 2f + 0.5f;
                     if (o < 1) o = 1;
                     // 坐标移动
                     g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
@@ -382,7 +382,7 @@ namespace LedGraphics
                 if (abs > hour)
                 {
                     float o;
-                    o = (float)(abs / 2f);
+                    o = abs / 2f;
                     if (o < 1) o = 1;
                     // 坐标移动
                     g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
@@ -437,7 +437,7 @@ namespace LedGraphics
             if (hour > 1f)
             {
                 float o;
-                o = (float)(hour / 2f + 0.5f);
+                o = hour / 2f + 0.5f;
                 if (o < 1) o = 1;
                 // 坐标移动
                 g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
@@ -466,7 +466,7 @@ namespace LedGraphics
             if (abs > hour)
             {
                 float o;
-                o = (float)(abs / 2f);
+                o = abs / 2f;
                 if (o < 1) o = 1;
                 // 坐标移动
                 g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
@@ -552,7 +552,7 @@ namespace LedGraphics
             double len;
             // For W=64: sec 2.63, rdowm 3.63, len 28.37, len2 26.37, len3 16.29 (0.618 of len2).
             // The hour hand is the shortest of the three.
-            float sec = (float)((float)siz.Width / 30f + 0.5);
+            float sec = (float)(siz.Width / 30f + 0.5);
             float sec2 = sec / 2f;
             
             float rdowm = sec + 1;
@@ -638,7 +638,7 @@ namespace LedGraphics
             // 坐标移动
             g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
             double len;
-            float sec = (float)((float)siz.Width / 30f + 0.5);
+            float sec = (float)(siz.Width / 30f + 0.5);
             float rdowm = sec + 1;// 针有延長
             
             // The factor 0.93 keeps the minute hand shorter than the second hand. W=64 gives len
@@ -722,8 +722,8 @@ namespace LedGraphics
                     // For W=64, width sec2 is 1.57 and length len1 is 28.37, the longest hand. At
                     // W 30 or less, sec2 is at most 1 and no hand is drawn. Every listed type
                     // draws the same line; a HandType outside the list draws nothing.
-                    float sec = (float)((float)siz.Width / 30f + 0.5f) ;
-                    float sec2 = (float)((float)siz.Width / 60f + 0.5f);
+                    float sec = siz.Width / 30f + 0.5f ;
+                    float sec2 = siz.Width / 60f + 0.5f;
                     float rdowm = sec + 1 ; //针有延長
 
                     len = siz.Width / 2f - rdowm;
