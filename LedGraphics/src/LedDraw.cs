@@ -88,8 +88,6 @@ namespace LedGraphics
             int bytePtr = 0;
             byte bData1;
             byte bData2;
-            IList<byte> bDate = new List<byte>();
-            IList<byte> bDate2 = new List<byte>();
 
             // Bytes per buffer: (Width + 7) / 8 per row times Height, e.g. 20x16 pixels gives 3 *
             // 16 = 48 bytes.
@@ -188,7 +186,6 @@ namespace LedGraphics
         public static Bitmap DrawBorder(Bitmap bmp, Size siz)
         {
             
-            Size bpmsiz = bmp.Size;
             Bitmap back = new Bitmap(siz.Width, siz.Height);
             // One long strip holds all four edges in a row: its length is the perimeter, 2 * width
             // + 2 * height.
@@ -709,7 +706,6 @@ namespace LedGraphics
             Graphics copyg = Graphics.FromImage(back);
             copyg.InterpolationMode = InterpolationMode.NearestNeighbor;
             copyg.Clear(Color.Black);
-            Pen myPen = new Pen(Brushes.Red, 1);
 
             double unit =(Math.PI  * 2) / (length  );
 
@@ -733,7 +729,7 @@ namespace LedGraphics
                 {
                 }
             }
-            bmp2.Dispose(); copyg.Dispose(); myPen.Dispose();
+            bmp2.Dispose(); copyg.Dispose();
             return back;
         }
 
@@ -751,7 +747,6 @@ namespace LedGraphics
             bmp2.RotateFlip(RotateFlipType.Rotate180FlipX);
             Graphics copyg = Graphics.FromImage(back);
             copyg.Clear(Color.Black);
-            Pen myPen = new Pen(Brushes.Red, 1);
 
             for (var arc = 0.0; arc < 2 * Math.PI; arc += 0.5)
             {
@@ -779,7 +774,7 @@ namespace LedGraphics
                 gif.AddImage((Bitmap)back.Clone()  , 1, false, ImageGif.DisposalMethod.NoDisposalImage); 
                     copyg.Clear(Color.Black);
             }
-            back.Dispose(); bmp2.Dispose(); copyg.Dispose(); myPen.Dispose();
+            back.Dispose(); bmp2.Dispose(); copyg.Dispose();
 
             return gif;
         }
