@@ -437,8 +437,7 @@ namespace LedGraphics
 
         public static Bitmap GetStringToBitmap(string str, Font font, Color col)
         {
-            Bitmap bmp = RtfToBmpTool.StringToImage(str, font, col);
-            return bmp;
+            return RtfToBmpTool.StringToImage(str, font, col);
         }
 
         /// <summary>
