@@ -15,8 +15,7 @@ namespace LedGraphics
     {
         public static ImageGif Call(string filename, Size siz, GifType typ)
         {
-            GifType gt = typ;
-            switch (gt)
+            switch (typ)
             {
                 case GifType.ZoonSpin:
                     break;
@@ -26,8 +25,7 @@ namespace LedGraphics
 
         public static ImageGif Call(string rtf, Size siz, GifType typ, bool isRtf)
         {
-            GifType gt = typ;
-            switch (gt)
+            switch (typ)
             {
                 case GifType.ZoonSpin:
                     // Only this overload builds an effect; every other type, and the other
@@ -39,8 +37,7 @@ namespace LedGraphics
 
         public static ImageGif Call(string rtf, Size siz, GifType typ, int s)
         {
-            GifType gt = typ;
-            switch (gt)
+            switch (typ)
             {
                 case GifType.ZoonSpin:
                     break;
