@@ -52,24 +52,21 @@ namespace LedGraphics
         {
             ImageGif rtn = new ImageGif((UInt16)bmp.Width, (UInt16)bmp.Height);
             Bitmap bmap = new Bitmap(bmp.Width,  bmp.Height);
-            Bitmap bitmap1 = (Bitmap)bmp.Clone();
-            bitmap1.RotateFlip(RotateFlipType.Rotate180FlipX);
 
             Graphics g = Graphics.FromImage(bmap);
             g.Clear(Color.Black);
-            Pen pen = new Pen(Brushes.Red, 1f);
             // The loop steps by 1 radian, so it runs for angle 0 through 6 and yields seven
             // frames, not a smooth turn.
             for (double angle = 0; angle < Math.PI * 2; angle++)
             {
-                // Each frame comes from LedDraw.Spiral with radius half the source width; bitmap1,
-                // g and pen take no part in the frames.
+                // Each frame comes from LedDraw.Spiral with a wave period of half the source
+                // width; g takes no part in the frames.
                 bmap = LedDraw.Spiral(bmp, angle, bmp.Width/2);
                 rtn.AddImage((Bitmap)bmap.Clone(), 1, false, ImageGif.DisposalMethod.NoDisposalImage);
                 bmap.Dispose();
                 g.Clear(Color.Black);
             }
-            bitmap1.Dispose(); g.Dispose(); pen.Dispose();
+            g.Dispose();
             return (rtn);
         }
 
@@ -86,7 +83,6 @@ namespace LedGraphics
             g.Clear(Color.Black);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
 
-            Pen pen = new Pen(Brushes.Red, 1f);
             // Like DNA, the 1 radian step gives seven frames, each shown with delay 10.
             for (double angle = 0; angle < Math.PI * 2; angle++)
             {
@@ -110,7 +106,7 @@ namespace LedGraphics
                 rtn.AddImage((Bitmap)bmap.Clone(), 10, false, ImageGif.DisposalMethod.NoDisposalImage);
                 g.Clear(Color.Black);
             }
-            g.Dispose(); pen.Dispose(); bmap.Dispose();
+            g.Dispose(); bmap.Dispose();
             return (rtn);
         }
 
