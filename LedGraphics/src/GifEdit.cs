@@ -139,8 +139,8 @@ namespace LedGraphics
                 Bitmap bitmap = new Bitmap(w,  h);
                 Graphics g = Graphics.FromImage(bitmap);
 
-                double angle = (double)ang[i];
-                double scale = (double)zoom[i];
+                double angle = ang[i];
+                double scale = zoom[i];
 
                 int left = 0;
                 for (int j = 0; j < bl.Count; j++)
@@ -157,7 +157,7 @@ namespace LedGraphics
 
                     // Characters advance by their unscaled width, so scaled-up glyphs are clipped
                     // at the next slot and scaled-down ones leave gaps.
-                    left += (int)bl[j].Width;
+                    left += bl[j].Width;
                 }
 
                 g.Dispose();
