@@ -137,9 +137,8 @@ namespace LedGraphics
             len = 0;
             foreach (GetStringBytesPar par in pars)
             {
-                GetStringBytesPar stock = (GetStringBytesPar)par;
-                stock.bytes.CopyTo(stockBytes, len);//把不同区域的ASC储存完后，拉成一个新的储存资源
-                len += stock.bytes.Length;
+                par.bytes.CopyTo(stockBytes, len);//把不同区域的ASC储存完后，拉成一个新的储存资源
+                len += par.bytes.Length;
             }
             return stockBytes;
         }
@@ -220,9 +219,8 @@ namespace LedGraphics
             len = 0;
             foreach (byte[] bytes in bytelist)
             {
-                byte[] stock = (byte[])bytes;
-                stock.CopyTo(stockBytes, len);//把不同区域的ASC储存完后，拉成一个新的储存资源
-                len += stock.Length;
+                bytes.CopyTo(stockBytes, len);//把不同区域的ASC储存完后，拉成一个新的储存资源
+                len += bytes.Length;
             }
             return stockBytes;
         }
