@@ -94,7 +94,6 @@ namespace LedGraphics
             int allchar = 0;
             // Bytes per glyph: a 16×16 glyph uses 2 × 16 = 32 bytes and an 8×16 glyph 1 × 16 = 16.
             int lenth = (WordWidth + 7) / 8 * WordHeight;
-            IList<byte[]> bytelist = new List<byte[]>();
             IList<GetStringBytesPar> pars = new List<GetStringBytesPar>();
             int CharNum = 0;///获得多少行
             Gb2321Num = 0;
@@ -116,7 +115,6 @@ namespace LedGraphics
                     // Every buffer is sized for a full batch of 96/6 × 94 = 1504 glyphs, 94 per
                     // six lines, to match the 15/16/16/16/16/15 line pattern.
                     byte[] bytes = new byte[lenth * (threadNum / 6 * 94)];//94*16/2/8*16*3+(62+36)*15/2/8*16＝44736*threadnum
-                    bytelist.Add(bytes);
                     GetStringBytesPar par = new GetStringBytesPar(strlist, ref bytes, CharType.GB2321);
                     pars.Add(par);
                     Trd.Start(par);
@@ -194,7 +192,6 @@ namespace LedGraphics
         {
             string asciiStr = LedResource.asc;
             int allchar = 0;
-            IList<Bitmap> imgList = new List<Bitmap>();
             int lenth = (CharWidth + 7) / 8 * CharHeight;
 
             IList<byte[]> bytelist = new List<byte[]>();
