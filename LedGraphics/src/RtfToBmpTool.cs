@@ -56,14 +56,11 @@ namespace LedGraphics
 
         public static IList<Bitmap> FileToBmp(string filename, ToBmpSeting PageSet)
         {
-            DateTime n1 = DateTime.Now;
             using (RichTextBox rtbox = new RichTextBox())
             try
             {
                 rtbox.LoadFile(filename);
-                IList<Bitmap> imglist = RtfToBmps(rtbox.Rtf, PageSet);
-                TimeSpan ts = DateTime.Now - n1;
-                return imglist;
+                return RtfToBmps(rtbox.Rtf, PageSet);
             }
             catch (Exception ex)
             {
@@ -185,7 +182,6 @@ namespace LedGraphics
                     // reused for every page; it is not cleared between passes apart from the Clear
                     // call at the start of each.
                     imageRtf = new Bitmap(SSize.Width, SSize.Height + SSize.Height / 4);
-                    DateTime n2 = DateTime.Now;
                     Size SlowSize2 = new Size(SSize.Width, PageSet.PageSize.Height - PageSet.StretchY * 2);
                     do
                     {
@@ -213,7 +209,6 @@ namespace LedGraphics
                         imageList.Add((Bitmap)PageImage.Clone());
                     }
                     while (SelStart < rtbox.TextLength);
-                    TimeSpan ts2 = DateTime.Now - n2;
                     PageImage.Dispose();imageRtf.Dispose();pageG.Dispose();
                     break;
 
@@ -247,7 +242,6 @@ namespace LedGraphics
                     // character found there tells where that line ends.
                     Point endpoint = new Point(MaxWidth - 1, 0);
 
-                    int all = 0;
                     //查找行，截取行文本集1
                     int istart = 0;
                     int ix = 0;
@@ -317,7 +311,6 @@ namespace LedGraphics
                             gImg2.Dispose(); gImg3.Dispose();
 
                             rtbox2.SelectionStart = 0; rtbox2.SelectionLength = 0;
-                            all += SSize2.Width;
                             // Moves the probe down to the row just found, and the next segment
                             // starts at the wrapped character.
                             endpoint.Y = tempend.Y;
@@ -379,7 +372,6 @@ namespace LedGraphics
                             BmpLine.Dispose(); BmpLine2.Dispose();
                             gImg2.Dispose(); gImg3.Dispose();
 
-                            all += tempend.X;
                             break;
                         }
                     }
@@ -649,7 +641,6 @@ namespace LedGraphics
         {
             try
             {
-                IList<Bitmap> imageList = new List<Bitmap>();
                 RichTextBoxPrintCtrl rtbox = new RichTextBoxPrintCtrl();
                 rtbox.Text = str;
                 rtbox.SelectAll();
