@@ -532,22 +532,22 @@ namespace LedGraphics
             /// EM_FORMATRANGE measures in twips; at 96 DPI one pixel is 1440/96 = 15 twips, so a
             /// 64-pixel page is 960 twips. Other DPI settings change the scale.
             /// </summary>
-            private double anInch = 15;//1440缇 / 96 DPI
+            private double twipsPerPixel = 15;//1440缇 / 96 DPI
 
             //Print用于完成后台打印
             public int Print(int charFrom, int charTo, Size PageSet, Graphics g)
             {
                 RECT rectbody = new RECT();
-                rectbody.Top = (int)(0 * anInch);
-                rectbody.Bottom = (int)(PageSet.Height *  anInch);
-                rectbody.Left = (int)(0 * anInch);
-                rectbody.Right = (int)(PageSet.Width * anInch);
+                rectbody.Top = (int)(0 * twipsPerPixel);
+                rectbody.Bottom = (int)(PageSet.Height *  twipsPerPixel);
+                rectbody.Left = (int)(0 * twipsPerPixel);
+                rectbody.Right = (int)(PageSet.Width * twipsPerPixel);
                 //fr.rc是一个用缇衡量的矩形，定义区域的边界
                 RECT rectpage = new RECT();
-                rectpage.Top = (int)(0 * anInch);
-                rectpage.Bottom = (int)(PageSet.Height *  anInch);
-                rectpage.Left = (int)(0 * anInch);
-                rectpage.Right = (int)(PageSet.Width * anInch);
+                rectpage.Top = (int)(0 * twipsPerPixel);
+                rectpage.Bottom = (int)(PageSet.Height *  twipsPerPixel);
+                rectpage.Left = (int)(0 * twipsPerPixel);
+                rectpage.Right = (int)(PageSet.Width * twipsPerPixel);
                 //fr.rcPage是一个由缇确定大小的矩形，定义页的范围
 
                 //开始处理fr中的各个结构元素
