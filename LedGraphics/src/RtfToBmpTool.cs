@@ -580,8 +580,7 @@ namespace LedGraphics
                 //在完成了实际的打印后释放进程并开放资源
 
                 g.ReleaseHdc(hdc);
-                int ret = res.ToInt32();
-                return ret;//返回页导
+                return res.ToInt32();//返回页导
             }
 
             protected override CreateParams CreateParams
