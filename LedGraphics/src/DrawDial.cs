@@ -151,22 +151,19 @@ namespace LedGraphics
         public static void DrawScale(ScaleType typ, SizeF siz, Color col, Graphics g)
         {
             //画图模式
-            Graphics graph = g;
-
-            //画图模式
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
             //图像插值方式
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
 
             // This clears the whole image, so anything drawn before the scale is lost.
-            graph.Clear(Color.Black);
+            g.Clear(Color.Black);
 
             SolidBrush b = new SolidBrush(col);
             double ary, len;
             Rectangle rect;
 
             //hour
-            float hour = (float)((float)siz.Width / 20f + 0.5);
+            float hour = (float)(siz.Width / 20f + 0.5);
             //abs
             float abs = hour - 1f;
             //sec
@@ -182,7 +179,7 @@ namespace LedGraphics
                 // len 29.3, so the second marks are 1px squares.
                 len = siz.Width / 2d - abs;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
+                g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                 // Six degrees per step; i%5 skips the 12 hour positions, leaving 48 second marks.
                 // i=0 lands straight below the centre; the ring is symmetric, so direction does
                 // not matter.
@@ -193,11 +190,11 @@ namespace LedGraphics
                     {
                         rect = new Rectangle((int)(len * Math.Sin(i * ary) + 0.5),
                                              (int)(len * Math.Cos(i * ary) + 0.5), (int)sec, (int)sec);
-                        if (circleMode) graph.FillEllipse(b, rect);
-                        else graph.FillRectangle(b, rect);
+                        if (circleMode) g.FillEllipse(b, rect);
+                        else g.FillRectangle(b, rect);
                     }
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
+                g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
@@ -206,10 +203,10 @@ namespace LedGraphics
                 float o;
                 // o is about half the mark, so the square sits roughly centred on the ring point;
                 // W=64 gives o 2.35 for a 3px mark. It never drops below 1.
-                o = (float)(hour / 2f + 0.5f);
+                o = hour / 2f + 0.5f;
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d - hour;
                 for (int i = 0; i < 12; i++)
@@ -228,20 +225,20 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     rect = new Rectangle(x, y, (int)hour, (int)hour);
-                    if (circleMode) graph.FillEllipse(b, rect);
-                    else graph.FillRectangle(b, rect);
+                    if (circleMode) g.FillEllipse(b, rect);
+                    else g.FillRectangle(b, rect);
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
 
             //0369强调
             if (abs > hour)
             {
                 float o;
-                o = (float)(abs / 2f);
+                o = abs / 2f;
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI / 2;
                 len = siz.Width / 2d - hour;
                 for (int i = 0; i < 12; i++)
@@ -258,10 +255,10 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     rect = new Rectangle(x, y, (int)abs, (int)abs);
-                    if (circleMode) graph.FillEllipse(b, rect);
-                    else graph.FillRectangle(b, rect);
+                    if (circleMode) g.FillEllipse(b, rect);
+                    else g.FillRectangle(b, rect);
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
             b.Dispose();
         }
@@ -279,25 +276,21 @@ namespace LedGraphics
             int SecondDiameter,int HourDiameter,int ScaleReinforce,int Scal0369)
         {
             //画图模式
-            Graphics graph = g;
-
-            //画图模式
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
             //图像插值方式
             //显示出来的图像质量会比较低，需细微的差别时多数选用此参数     
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
 
             // This clears the whole image, so the scale must be drawn before any hand.
-            graph.Clear(Color.Black);      
+            g.Clear(Color.Black);      
 
-            Pen p;
             SolidBrush b = new SolidBrush(col);
             double ary, len;
 
             //hour
-            float hour = (float)((float)siz.Width / 20f + 0.5f);
+            float hour = siz.Width / 20f + 0.5f;
             //sec
-            float sec = (float)(hour / 3f);
+            float sec = hour / 3f;
             //秒刻度
             if (SecondDiameter > 0) { sec = SecondDiameter; }                       
             //时刻度
@@ -305,7 +298,7 @@ namespace LedGraphics
             //abs
             float abs =  hour ;
             //0369强调
-            if (Scal0369 > 0) { abs = (float)(hour + Scal0369); }
+            if (Scal0369 > 0) { abs = hour + Scal0369; }
             
             // Defaults for W=64 with no overrides: hour 3.7, sec 1.23, abs 3.7, so no emphasis.
             // sec comes from the default hour before HourDiameter replaces it, so a custom hour
@@ -336,30 +329,28 @@ namespace LedGraphics
                     // negative ScaleReinforce pulls the ring inward.
                     len = siz.Width / 2d;
                     // 坐标移动
-                    graph.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
+                    g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                     ary = Math.PI * 2 / 12 / 5;
-                    p = new Pen(b, sec);
                     for (int i = 0; i < 60; i++)
                     {
                         if (i % 5 != 0)
                         {
-                            graph.FillRectangle(b,
+                            g.FillRectangle(b,
                                 new Rectangle((int)(((len+ScaleReinforce) * Math.Sin(i * ary) + 0.5)), 
                                               (int)(((len+ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                         }
                     }
-                    p.Dispose();
-                    graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
+                    g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
                 }
 
                 //hour--------------------------------------------------
                 if (hour > 0f)
                 {
                     float o;
-                    o = (float)(hour / 2f + 0.5f);
+                    o = hour / 2f + 0.5f;
                     if (o < 1) o = 1;
                     // 坐标移动
-                    graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                    g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                     ary = Math.PI * 2 / 12;
                     len = siz.Width / 2d;
                     for (int i = 0; i < 12; i++)
@@ -383,18 +374,18 @@ namespace LedGraphics
                             y = y + 1;
                         }
                         //===========================视觉修正必要な場合                    
-                        graph.FillRectangle(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
+                        g.FillRectangle(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
                     }
-                    graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                    g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
                 }
                 //0369强调
                 if (abs > hour)
                 {
                     float o;
-                    o = (float)(abs / 2f);
+                    o = abs / 2f;
                     if (o < 1) o = 1;
                     // 坐标移动
-                    graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                    g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                     // Only the hour positions 0, 3, 6 and 9 (below, right, above and left of the
                     // centre), each once, with the same nudges as their hour marks.
                     ary = Math.PI * 2 / 12;
@@ -414,9 +405,9 @@ namespace LedGraphics
                             y = y + 1;
                         }
                         //===========================视觉修正必要な場合                    
-                        graph.FillRectangle(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
+                        g.FillRectangle(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
                     }
-                    graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                    g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
                 }
 
                 b.Dispose();
@@ -428,30 +419,28 @@ namespace LedGraphics
             {
                 len = siz.Width / 2d;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
+                g.TranslateTransform(siz.Width / 2f - sec, siz.Height / 2f - sec);
                 ary = Math.PI * 2 / 12 / 5;
-                p = new Pen(b, sec);
                 for (int i = 0; i < 60; i++)
                 {
                     if (i % 5 != 0)
                     {
-                        graph.FillEllipse(b,
+                        g.FillEllipse(b,
                             new Rectangle((int)(((len + ScaleReinforce) * Math.Sin(i * ary) + 0.5)),
                                           (int)(((len + ScaleReinforce) * Math.Cos(i * ary) + 0.5)), (int)sec, (int)sec));
                     }
                 }
-                p.Dispose();
-                graph.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
+                g.TranslateTransform(-(siz.Width / 2f - sec), -(siz.Height / 2f - sec));
             }
 
             //hour--------------------------------------------------
             if (hour > 1f)
             {
                 float o;
-                o = (float)(hour / 2f + 0.5f);
+                o = hour / 2f + 0.5f;
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d;
                 for (int i = 0; i < 12; i++)
@@ -469,18 +458,18 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     //===========================视觉修正必要な場合                    
-                    graph.FillEllipse(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
+                    g.FillEllipse(b, new Rectangle((int)x, (int)y, (int)hour, (int)hour));
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
             //0369强调
             if (abs > hour)
             {
                 float o;
-                o = (float)(abs / 2f);
+                o = abs / 2f;
                 if (o < 1) o = 1;
                 // 坐标移动
-                graph.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
+                g.TranslateTransform(siz.Width / 2f - o, siz.Height / 2f - o);
                 ary = Math.PI * 2 / 12;
                 len = siz.Width / 2d;
                 for (int i = 0; i < 12; i += 3)
@@ -498,9 +487,9 @@ namespace LedGraphics
                         y = y + 1;
                     }
                     //===========================视觉修正必要な場合                    
-                    graph.FillEllipse(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
+                    g.FillEllipse(b, new Rectangle((int)x, (int)y, (int)abs, (int)abs));
                 }
-                graph.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
+                g.TranslateTransform(-(siz.Width / 2f - o), -(siz.Height / 2f - o));
             }
             b.Dispose();
         }
@@ -550,35 +539,29 @@ namespace LedGraphics
         {
             // The incoming arc is clockwise from twelve. Subtracting a quarter turn maps it to the
             // angle where 0 points right, so its cos and sin give screen x and y with y downward.
-            Graphics graph = g;
             //原角度补正(-90도)
             arc -= Math.PI / 2;
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
             //图像插值方式
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
             // 坐标移动
-            graph.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
+            g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
 
             Pen p;
             SolidBrush b = new SolidBrush(col);
             double len;
             // For W=64: sec 2.63, rdowm 3.63, len 28.37, len2 26.37, len3 16.29 (0.618 of len2).
             // The hour hand is the shortest of the three.
-            float sec = (float)((float)siz.Width / 30f + 0.5);
+            float sec = (float)(siz.Width / 30f + 0.5);
             float sec2 = sec / 2f;
             
             float rdowm = sec + 1;
             
             len = siz.Width / 2f - rdowm;
-            float len1 = (float)len;
             float len2 = (float)len - 2f;
             // At W of about 33 or less, sec2 is at most 0.8 and the hour hand takes the full len2
             // instead of the 0.618 share.
             float len3 = (float)(len2 * 0.618);
-            int h, m, s;
-            h = DateTime.Now.Hour;
-            m = DateTime.Now.Minute;
-            s = DateTime.Now.Second;
 
             //处理细时针
             if (sec2 <= 0.8) { len3 = len2; }
@@ -608,9 +591,9 @@ namespace LedGraphics
                         // translate came first. It must be undone before the translate is
                         // reversed.
                         arc += Math.PI / 2;
-                        graph.RotateTransform((float)(arc *180 / Math.PI));
-                        graph.FillPolygon(b, pp);
-                        graph.RotateTransform((float)((0 - arc) * 180 / Math.PI));
+                        g.RotateTransform((float)(arc *180 / Math.PI));
+                        g.FillPolygon(b, pp);
+                        g.RotateTransform((float)((0 - arc) * 180 / Math.PI));
                     }
                     break;
                 case HandType.Line:
@@ -622,7 +605,7 @@ namespace LedGraphics
                         // The line runs from the tip to the centre with width rdowm; all four
                         // types in this group look the same.
                         p = new Pen(b, bold);
-                        graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),            
+                        g.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),            
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
                         p.Dispose();
                     }
@@ -630,7 +613,7 @@ namespace LedGraphics
             }
 
             // 坐标回归原位
-            graph.TranslateTransform(-siz.Width / 2f,- siz.Height / 2f);
+            g.TranslateTransform(-siz.Width / 2f,- siz.Height / 2f);
             b.Dispose();
         }
 
@@ -647,31 +630,23 @@ namespace LedGraphics
         {
             //原角度补正(-90도)
             arc -= Math.PI / 2;
-            Graphics graph = g;
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
             Pen p;
             SolidBrush b = new SolidBrush(col);
 
             // 坐标移动
-            graph.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
-            double ry, len;
-            float sec = (float)((float)siz.Width / 30f + 0.5);
-            float sec2 = sec / 2f;
+            g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
+            double len;
+            float sec = (float)(siz.Width / 30f + 0.5);
             float rdowm = sec + 1;// 针有延長
             
             // The factor 0.93 keeps the minute hand shorter than the second hand. W=64 gives len
             // 26.38 and len3 24.38, the full length with no 0.618 cut.
             len = siz.Width / 2f - rdowm;
             len = len * 0.93;
-            float len1 = (float)len;
             float len2 = (float)len - 2f;
             float len3 = len2 ;
-            ry = Math.PI * 2 / (12 * 5); //1分钟
-            int h, m, s;
-            h = DateTime.Now.Hour;
-            m = DateTime.Now.Minute;
-            s = DateTime.Now.Second;
 
             //绘制粗细
             float bold = sec;
@@ -690,9 +665,9 @@ namespace LedGraphics
                                            new Point(0,(int)(0 - len3)), 
                                            new Point((int)(0 - bold/2),0)};
                         arc += Math.PI / 2;
-                        graph.RotateTransform((float)(arc *180 / Math.PI));
-                        graph.FillPolygon(b, pp);
-                        graph.RotateTransform((float)((0 - arc) * 180 / Math.PI));
+                        g.RotateTransform((float)(arc *180 / Math.PI));
+                        g.FillPolygon(b, pp);
+                        g.RotateTransform((float)((0 - arc) * 180 / Math.PI));
                     }
                     break;
                 case HandType.Line:
@@ -702,14 +677,14 @@ namespace LedGraphics
                     if (bold > 1f)
                     {
                         p = new Pen(b, bold);
-                        graph.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),
+                        g.DrawLine(p, new Point((int)(len3 * Math.Cos(arc)),
                             (int)(len3 * Math.Sin(arc))), new Point(0, 0));
                         p.Dispose();
                     }
                     break;
             }
             // 坐标回归原位
-            graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            g.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
             b.Dispose();
         }
 
@@ -726,14 +701,13 @@ namespace LedGraphics
         {
             //原角度补正(-90도)
             arc -= Math.PI / 2;
-            Graphics graph = g;
-            graph.SmoothingMode = SmoothingMode.HighSpeed;
-            graph.InterpolationMode = InterpolationMode.NearestNeighbor;
+            g.SmoothingMode = SmoothingMode.HighSpeed;
+            g.InterpolationMode = InterpolationMode.NearestNeighbor;
             Pen p;
             SolidBrush b = new SolidBrush(col);
 
             // 坐标移动
-            graph.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
+            g.TranslateTransform(siz.Width / 2f, siz.Height / 2f);
 
             switch (typ)
             {
@@ -744,29 +718,21 @@ namespace LedGraphics
                 case HandType.Mode2:
                 case HandType.Mode3:
 
-                    double ry, len;
+                    double len;
                     // For W=64, width sec2 is 1.57 and length len1 is 28.37, the longest hand. At
                     // W 30 or less, sec2 is at most 1 and no hand is drawn. Every listed type
                     // draws the same line; a HandType outside the list draws nothing.
-                    float sec = (float)((float)siz.Width / 30f + 0.5f) ;
-                    float sec2 = (float)((float)siz.Width / 60f + 0.5f);
+                    float sec = siz.Width / 30f + 0.5f ;
+                    float sec2 = siz.Width / 60f + 0.5f;
                     float rdowm = sec + 1 ; //针有延長
 
                     len = siz.Width / 2f - rdowm;
                     float len1 = (float)len;
-                    float len2 = (float)len - 2f;
-                    float len3 = (float)(len2 * 0.618);
-                    ry = Math.PI * 2 / (12 * 5); //1分钟
-
-                    int h, m, s;
-                    h = DateTime.Now.Hour;
-                    m = DateTime.Now.Minute;
-                    s = DateTime.Now.Second;
 
                     if (sec2 > 1)
                     {
                         p = new Pen(b, sec2);
-                        graph.DrawLine(p, new Point((int)(len1 * Math.Cos(arc)),
+                        g.DrawLine(p, new Point((int)(len1 * Math.Cos(arc)),
                             (int)(len1 * Math.Sin(arc))), new Point(0, 0));
                         p.Dispose();
                     }
@@ -774,7 +740,7 @@ namespace LedGraphics
             }
 
             // 坐标回归原位
-            graph.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
+            g.TranslateTransform(-siz.Width / 2f, -siz.Height / 2f);
             b.Dispose();
         }
     }

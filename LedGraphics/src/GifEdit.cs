@@ -15,8 +15,7 @@ namespace LedGraphics
     {
         public static ImageGif Call(string filename, Size siz, GifType typ)
         {
-            GifType gt = typ;
-            switch (gt)
+            switch (typ)
             {
                 case GifType.ZoonSpin:
                     break;
@@ -26,8 +25,7 @@ namespace LedGraphics
 
         public static ImageGif Call(string rtf, Size siz, GifType typ, bool isRtf)
         {
-            GifType gt = typ;
-            switch (gt)
+            switch (typ)
             {
                 case GifType.ZoonSpin:
                     // Only this overload builds an effect; every other type, and the other
@@ -39,8 +37,7 @@ namespace LedGraphics
 
         public static ImageGif Call(string rtf, Size siz, GifType typ, int s)
         {
-            GifType gt = typ;
-            switch (gt)
+            switch (typ)
             {
                 case GifType.ZoonSpin:
                     break;
@@ -55,24 +52,21 @@ namespace LedGraphics
         {
             ImageGif rtn = new ImageGif((UInt16)bmp.Width, (UInt16)bmp.Height);
             Bitmap bmap = new Bitmap(bmp.Width,  bmp.Height);
-            Bitmap bitmap1 = (Bitmap)bmp.Clone();
-            bitmap1.RotateFlip(RotateFlipType.Rotate180FlipX);
 
             Graphics g = Graphics.FromImage(bmap);
             g.Clear(Color.Black);
-            Pen pen = new Pen(Brushes.Red, 1f);
             // The loop steps by 1 radian, so it runs for angle 0 through 6 and yields seven
             // frames, not a smooth turn.
             for (double angle = 0; angle < Math.PI * 2; angle++)
             {
-                // Each frame comes from LedDraw.Spiral with radius half the source width; bitmap1,
-                // g and pen take no part in the frames.
+                // Each frame comes from LedDraw.Spiral with a wave period of half the source
+                // width; g takes no part in the frames.
                 bmap = LedDraw.Spiral(bmp, angle, bmp.Width/2);
                 rtn.AddImage((Bitmap)bmap.Clone(), 1, false, ImageGif.DisposalMethod.NoDisposalImage);
                 bmap.Dispose();
                 g.Clear(Color.Black);
             }
-            bitmap1.Dispose(); g.Dispose(); pen.Dispose();
+            g.Dispose();
             return (rtn);
         }
 
@@ -89,7 +83,6 @@ namespace LedGraphics
             g.Clear(Color.Black);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
 
-            Pen pen = new Pen(Brushes.Red, 1f);
             // Like DNA, the 1 radian step gives seven frames, each shown with delay 10.
             for (double angle = 0; angle < Math.PI * 2; angle++)
             {
@@ -113,7 +106,7 @@ namespace LedGraphics
                 rtn.AddImage((Bitmap)bmap.Clone(), 10, false, ImageGif.DisposalMethod.NoDisposalImage);
                 g.Clear(Color.Black);
             }
-            g.Dispose(); pen.Dispose(); bmap.Dispose();
+            g.Dispose(); bmap.Dispose();
             return (rtn);
         }
 
@@ -146,8 +139,8 @@ namespace LedGraphics
                 Bitmap bitmap = new Bitmap(w,  h);
                 Graphics g = Graphics.FromImage(bitmap);
 
-                double angle = (double)ang[i];
-                double scale = (double)zoom[i];
+                double angle = ang[i];
+                double scale = zoom[i];
 
                 int left = 0;
                 for (int j = 0; j < bl.Count; j++)
@@ -164,7 +157,7 @@ namespace LedGraphics
 
                     // Characters advance by their unscaled width, so scaled-up glyphs are clipped
                     // at the next slot and scaled-down ones leave gaps.
-                    left += (int)bl[j].Width;
+                    left += bl[j].Width;
                 }
 
                 g.Dispose();

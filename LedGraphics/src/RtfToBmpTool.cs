@@ -56,14 +56,11 @@ namespace LedGraphics
 
         public static IList<Bitmap> FileToBmp(string filename, ToBmpSeting PageSet)
         {
-            DateTime n1 = DateTime.Now;
             using (RichTextBox rtbox = new RichTextBox())
             try
             {
                 rtbox.LoadFile(filename);
-                IList<Bitmap> imglist = RtfToBmps(rtbox.Rtf, PageSet);
-                TimeSpan ts = DateTime.Now - n1;
-                return imglist;
+                return RtfToBmps(rtbox.Rtf, PageSet);
             }
             catch (Exception ex)
             {
@@ -185,7 +182,6 @@ namespace LedGraphics
                     // reused for every page; it is not cleared between passes apart from the Clear
                     // call at the start of each.
                     imageRtf = new Bitmap(SSize.Width, SSize.Height + SSize.Height / 4);
-                    DateTime n2 = DateTime.Now;
                     Size SlowSize2 = new Size(SSize.Width, PageSet.PageSize.Height - PageSet.StretchY * 2);
                     do
                     {
@@ -213,7 +209,6 @@ namespace LedGraphics
                         imageList.Add((Bitmap)PageImage.Clone());
                     }
                     while (SelStart < rtbox.TextLength);
-                    TimeSpan ts2 = DateTime.Now - n2;
                     PageImage.Dispose();imageRtf.Dispose();pageG.Dispose();
                     break;
 
@@ -247,7 +242,6 @@ namespace LedGraphics
                     // character found there tells where that line ends.
                     Point endpoint = new Point(MaxWidth - 1, 0);
 
-                    int all = 0;
                     //查找行，截取行文本集1
                     int istart = 0;
                     int ix = 0;
@@ -317,7 +311,6 @@ namespace LedGraphics
                             gImg2.Dispose(); gImg3.Dispose();
 
                             rtbox2.SelectionStart = 0; rtbox2.SelectionLength = 0;
-                            all += SSize2.Width;
                             // Moves the probe down to the row just found, and the next segment
                             // starts at the wrapped character.
                             endpoint.Y = tempend.Y;
@@ -379,7 +372,6 @@ namespace LedGraphics
                             BmpLine.Dispose(); BmpLine2.Dispose();
                             gImg2.Dispose(); gImg3.Dispose();
 
-                            all += tempend.X;
                             break;
                         }
                     }
@@ -540,22 +532,22 @@ namespace LedGraphics
             /// EM_FORMATRANGE measures in twips; at 96 DPI one pixel is 1440/96 = 15 twips, so a
             /// 64-pixel page is 960 twips. Other DPI settings change the scale.
             /// </summary>
-            private double anInch = 15;//1440缇 / 96 DPI
+            private double twipsPerPixel = 15;//1440缇 / 96 DPI
 
             //Print用于完成后台打印
             public int Print(int charFrom, int charTo, Size PageSet, Graphics g)
             {
                 RECT rectbody = new RECT();
-                rectbody.Top = (int)(0 * anInch);
-                rectbody.Bottom = (int)(PageSet.Height *  anInch);
-                rectbody.Left = (int)(0 * anInch);
-                rectbody.Right = (int)(PageSet.Width * anInch);
+                rectbody.Top = (int)(0 * twipsPerPixel);
+                rectbody.Bottom = (int)(PageSet.Height *  twipsPerPixel);
+                rectbody.Left = (int)(0 * twipsPerPixel);
+                rectbody.Right = (int)(PageSet.Width * twipsPerPixel);
                 //fr.rc是一个用缇衡量的矩形，定义区域的边界
                 RECT rectpage = new RECT();
-                rectpage.Top = (int)(0 * anInch);
-                rectpage.Bottom = (int)(PageSet.Height *  anInch);
-                rectpage.Left = (int)(0 * anInch);
-                rectpage.Right = (int)(PageSet.Width * anInch);
+                rectpage.Top = (int)(0 * twipsPerPixel);
+                rectpage.Bottom = (int)(PageSet.Height *  twipsPerPixel);
+                rectpage.Left = (int)(0 * twipsPerPixel);
+                rectpage.Right = (int)(PageSet.Width * twipsPerPixel);
                 //fr.rcPage是一个由缇确定大小的矩形，定义页的范围
 
                 //开始处理fr中的各个结构元素
@@ -588,8 +580,7 @@ namespace LedGraphics
                 //在完成了实际的打印后释放进程并开放资源
 
                 g.ReleaseHdc(hdc);
-                int ret = res.ToInt32();
-                return ret;//返回页导
+                return res.ToInt32();//返回页导
             }
 
             protected override CreateParams CreateParams
@@ -649,7 +640,6 @@ namespace LedGraphics
         {
             try
             {
-                IList<Bitmap> imageList = new List<Bitmap>();
                 RichTextBoxPrintCtrl rtbox = new RichTextBoxPrintCtrl();
                 rtbox.Text = str;
                 rtbox.SelectAll();
